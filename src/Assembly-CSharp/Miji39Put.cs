@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Miji39Put : MijiEffect 
+{
+    public override bool BothAnD
+    {
+        get
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Miji9Put : MijiEffect 
+{
+    public override void Excute(Enemy enemy, Vector2 charBloodPos, HealthBarInBattle playerHealthBar, MijiEffectArgs args = null)
+    {
+        EventManager.Instance.OnSendEvent("ChangeStrPointInBattle", 1);
+
+        GameData gameData = GameManager.Instance.GameData;
+
+        EventManager.Instance.OnSendEvent("PlayerGettingStat", new StatArgs(StatType.Weak, 4));
+    }
+}

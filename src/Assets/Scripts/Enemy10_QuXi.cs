@@ -1,0 +1,7 @@
+public class Enemy_QuXi : Enemy
+{
+    public override void TurnOverAction()
+    {
+        EnemyDealDamage(5);
+    }
+}

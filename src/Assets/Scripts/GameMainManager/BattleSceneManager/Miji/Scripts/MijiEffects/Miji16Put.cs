@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Miji16Put : MijiEffect
+{
+    public override void Excute(Enemy enemy, Vector2 charBloodPos, HealthBarInBattle playerHealthBar,
+        MijiEffectArgs args = null)
+    {
+        EventManager.Instance.OnSendEvent("PlayerGettingStat", new StatArgs(StatType.Defense, 1));
+    }
+}

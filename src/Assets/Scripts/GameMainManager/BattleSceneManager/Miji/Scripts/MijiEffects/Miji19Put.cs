@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class Miji19Put : MijiEffect
+{
+    public override void Excute(Enemy enemy, Vector2 charBloodPos, HealthBarInBattle playerHealthBar,
+        MijiEffectArgs args = null)
+    {
+        var gd = GameManager.Instance.GameData;
+        if (gd.Stats.stats.ContainsKey(StatType.Weak))
+        {
+            gd.RemoveStat(StatType.Weak);
+        }
+        if (gd.Stats.stats.ContainsKey(StatType.Poisoned))
+        {
+            gd.RemoveStat(StatType.Poisoned);
+        }
+        if (gd.Stats.stats.ContainsKey(StatType.Blood))
+        {
+            gd.RemoveStat(StatType.Blood);
+        }
+        EventManager.Instance.OnSendEvent("PlayerGettingStat", new StatArgs(StatType.Defense, 1));
+    }
+}

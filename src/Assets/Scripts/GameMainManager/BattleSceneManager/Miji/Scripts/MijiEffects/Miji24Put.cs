@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class Miji24Put : MijiEffect
+{
+    public override void Excute(Enemy enemy, Vector2 charBloodPos, HealthBarInBattle playerHealthBar,
+        MijiEffectArgs args = null)
+    {
+        var gd = GameManager.Instance.GameData;
+        if (gd.Stats.stats.ContainsKey(StatType.Weak))
+        {
+            gd.RemoveStat(StatType.Weak);
+        }
+        if (gd.Stats.stats.ContainsKey(StatType.Poisoned))
+        {
+            gd.RemoveStat(StatType.Poisoned);
+        }
+        if (gd.Stats.stats.ContainsKey(StatType.Blood))
+        {
+            gd.RemoveStat(StatType.Blood);
+        }
+    }
+}

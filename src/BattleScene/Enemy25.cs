@@ -1,0 +1,8 @@
+public class Enemy_25 : Enemy
+{
+    public override void TurnOverAction()
+    {
+        EventManager.Instance.OnSendEvent("EnemyGettingStat",
+            new StatArgs(StatType.Shield, 1));
+    }
+}

@@ -1,0 +1,8 @@
+public class Enemy_Eagle : Enemy
+{
+    public override void TurnOverAction()
+    {
+        EventManager.Instance.OnSendEvent("EnemyGettingStat",
+            new StatArgs(StatType.Strong, 2));
+    }
+}
