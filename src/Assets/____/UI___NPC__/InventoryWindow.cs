@@ -215,19 +215,19 @@ public class InventoryWindow : WindowBase
         var info = (SupplyInfo)theItem;
         gd.ChangeHealth(info.healthRecover);
         gd.ChangeMaxHealth(info.maxHealthBonus);
-        SendEvent(EventDic.OnUpdateHealth, null);
+        SendEvent(EventCode.OnUpdateHealth, null);
 
         gd.ChangeHunger(info.hungerRecover);
         gd.ChangeMaxHunger(info.maxhungerBonus);
-        SendEvent(EventDic.OnUpdateHunger, null);
+        SendEvent(EventCode.OnUpdateHunger, null);
 
         gd.ChangeNeili(info.neiliRecovery);
         gd.ChangeMaxNeili(info.maxNeiliBonus);
-        SendEvent(EventDic.OnUpdateNeili, null);
+        SendEvent(EventCode.OnUpdateNeili, null);
 
         gd.ChangeTili(info.tiliRecovery);
         gd.ChangeMaxTili(info.maxTiliBonus);
-        SendEvent(EventDic.OnUpdateTili, null);
+        SendEvent(EventCode.OnUpdateTili, null);
 
         if (info.statAndStack != null && info.statAndStack.Count > 0)
         {
@@ -362,7 +362,7 @@ public class InventoryWindow : WindowBase
         {
             WarningMsgManager.Instance.ShowMsg($"获得金钱{info.rewardMoney}", WarningColor.Gold);
             gd.ChangeMoney(info.rewardMoney);
-            EventManager.Instance.OnSendEvent(EventDic.OnUpdateMoney);
+            EventManager.Instance.OnSendEvent(EventCode.OnUpdateMoney);
         }
 
         

@@ -21,6 +21,8 @@ public class UIManager_Vary : MonoBase
         //黑屏控制
         GetComponentInChildren<BlackScreenCtrl>(true).Init();
 
+        FindObjectOfType<VFXManager>().Init();
+
         //初始所有的窗口
         InitWindows();
 
