@@ -12,7 +12,7 @@ public class EnemyPool : MonoBehaviour
         enemyFileName = new Dictionary<int, string>()
         {
             { 1, "Enemy1_BaoZi" },
-            { 2, "Enemy1_BaoZi" },
+            { 2, "Enemy2_Worm" },
             { 3, "Enemy3_Gator" },
             { 4, "Enemy4_Monkey" },
             { 5, "Enemy5_Spider" },

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class StatAndStack
+{
+    public int stat;
+    public int stack;
+}
