@@ -330,6 +330,8 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
             EventManager.Instance.OnSendEvent("OnUpdateNeili");
             EventManager.Instance.OnSendEvent("OnUpdateTili");
             EventManager.Instance.OnSendEvent("OnUpdateHealth");
+            EventManager.Instance.OnSendEvent("OnUpdateActionValue");
+            EventManager.Instance.OnSendEvent("OnGoingToNextDay");
 
             //剧情激活
 
