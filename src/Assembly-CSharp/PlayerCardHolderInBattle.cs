@@ -246,7 +246,7 @@ public class PlayerCardHolderInBattle : MonoBase
                     attackButton.interactable = false;
                 }
             }
-            else if (BattleSceneUI.operMode == OperMode.Drag)  //拖牌互相替换
+            else if (BattleSceneUI.operMode == OperMode.DragingCard)  //拖牌互相替换
             {
                 if (filledCards[index] != null)
                     ReturnAndClearBaseCard(index);
@@ -258,11 +258,11 @@ public class PlayerCardHolderInBattle : MonoBase
             }
         }
 
-        else if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode == OperMode.Drag)
+        else if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode == OperMode.DragingCard)
         {
             SingleMijiCard card = ((SingleMijiCard)OnMouseUI_Battle.dragedCard);
 
-            if (card.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfAtk) && filledCards[index].CardType == CardType.Atk)
+            if (card.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfAtk) && filledCards[index].CardType == CardType.Attack)
             {
                 filledCards[index].ChangeValue(card.CardInfo.BoostSelfAtk, GetBoostedValueFromCardPutEffect(card));
 
@@ -412,11 +412,11 @@ public class PlayerCardHolderInBattle : MonoBase
 
         bool isMiji = true;
 
-        if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode == OperMode.Drag)
+        if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode == OperMode.DragingCard)
         {
             SingleMijiCard draggingCard = OnMouseUI_Battle.dragedCard as SingleMijiCard;
 
-            if (filledCards[index].CardType == CardType.Atk && !draggingCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfAtk))
+            if (filledCards[index].CardType == CardType.Attack && !draggingCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfAtk))
                 isMiji = false;
             else if (filledCards[index].CardType == CardType.Defense && !draggingCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfDef))
                 isMiji = false;

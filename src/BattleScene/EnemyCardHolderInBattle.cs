@@ -80,7 +80,7 @@ public class EnemyCardHolderInBattle : MonoBase
         sharedInfoInBattle.isMouseHovered = false;
         cardOutlines[index].enabled = false;
 
-        if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode==BattleOperMode.GetNormalCards)
+        if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode==OperMode.DragingCard)
         {
             var mijiCard = ((SingleMijiCard)OnMouseUI_Battle.dragedCard);
             if (mijiCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.EnemyAtk)&&filledCards[index].CardType == CardType.Attack)
@@ -181,7 +181,7 @@ public class EnemyCardHolderInBattle : MonoBase
 
         bool canUse = true;
         //当前玩家在使用秘籍
-        if (BattleSceneUI.operMode==BattleOperMode.GetNormalCards)
+        if (BattleSceneUI.operMode==OperMode.DragingCard)
         {
             var draggingCard = (SingleMijiCard)OnMouseUI_Battle.dragedCard;
             if (filledCards[index].CardType == CardType.Attack)

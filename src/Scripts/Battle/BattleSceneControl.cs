@@ -146,8 +146,8 @@ public class BattleSceneControl : MonoBase
 
     private void UpdateAllStat()
     {
-        playerStat.UpdateStat(gameData.Stats);
-        enemyStat.UpdateStat(activatedEnemy.stats, isPlayer: false);
+        playerStat.UpdateStat(gameData.Stats, true);
+        enemyStat.UpdateStat(activatedEnemy.stats, false);
         battleSceneUi.UpdateStat();
     }
 
@@ -185,13 +185,13 @@ public class BattleSceneControl : MonoBase
         int health = gameData.Health;
         gameData.Stats.OnTurnOver(delegate
         {
-            StatUI.OnUpdateStat(gameData.Stats);
+            StatUI.OnUpdateStat(gameData.Stats, true);
         });
         if (activatedEnemy != null)
         {
             activatedEnemy.stats.OnTurnOver(delegate
             {
-                StatUI.OnUpdateStat(activatedEnemy.stats, isPlayer: false);
+                StatUI.OnUpdateStat(activatedEnemy.stats, false);
             });
             activatedEnemy.TurnOverAction();
             playerHealthBar.ChangeHealth(health, gameData.Health, gameData.MaxHealth);
@@ -208,7 +208,7 @@ public class BattleSceneControl : MonoBase
         playerHealthBar.transform.parent.DOMoveX(EntityStartTrans[0].position.x, 0.5f);
         enemyHealthBar.transform.parent.DOMoveX(EntityStartTrans[1].position.x, 0.5f);
         yield return new WaitForSeconds(0.5f);
-        battleSceneUi.PlayerCardHolder.SetAttackButotn(state: true);
+        battleSceneUi.PlayerCardHolder.SetAttackButotn(true);
         battleSceneUi.UpdateFellowSkillsCD();
         battleSceneUi.ChangeStrPoint(2);
         NextPace();

@@ -23,7 +23,7 @@ public class EntityStat
         }
     }
 
-    public void LostStat(StatType thisState, int stack = 0)
+    public void LostStat(StatType thisState, int stack = 1)
     {
         if (stats.ContainsKey(thisState))
         {

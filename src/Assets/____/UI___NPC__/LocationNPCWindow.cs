@@ -51,9 +51,9 @@ public class LocationNPCWindow : MonoBase
         InitNPCs();
         InitBtnPack();
         InitTasks();
-        base.RegisterEvent(EventDic.OpenLocationWindow);
-        base.RegisterEvent(EventDic.OpenSubLocationWindow);
-        base.RegisterEvent(EventDic.OnCloseWindow);
+        base.RegisterEvent(EventCode.OpenLocationWindow);
+        base.RegisterEvent(EventCode.OpenSubLocationWindow);
+        base.RegisterEvent(EventCode.OnClickCloseWindow);
 
 
         CloseWindow();
@@ -386,10 +386,10 @@ public class LocationNPCWindow : MonoBase
     {
         switch(eventcode)
         {
-            case EventDic.OpenLocationWindow:
+            case EventCode.OpenLocationWindow:
                 OpenWindow((WindowBase)args);
                 break;
-            case EventDic.OpenSubLocationWindow:
+            case EventCode.OpenSubLocationWindow:
                 LocationInfo info = (LocationInfo)args;
                 thisWindowType = info.windowType;
 
@@ -400,7 +400,7 @@ public class LocationNPCWindow : MonoBase
                 } else
                     OpenSubLocWindow(info);
                 break;
-            case EventDic.OnCloseWindow:
+            case EventCode.OnClickCloseWindow:
                 CloseWindow();
                 break;
         }

@@ -40,7 +40,7 @@ public class YiZhanWindow : WindowBase_RightPackLoction
         {
             btnImg.sprite = btnSprite;
             des = desMap;
-            desBtn.interactable = desMap != Map.Null;
+            desBtn.interactable = desMap != Map.null_Default;
         }
 
         public void SetSprite(Sprite pressedSprite)
@@ -179,7 +179,7 @@ public class YiZhanWindow : WindowBase_RightPackLoction
 
         for (int i = availableMap.Count; i < destinationsAmount; i++)
         {
-            destinations[i].SetDes(Map.Null, mapSprite[Map.Null]);
+            destinations[i].SetDes(Map.null_Default, mapSprite[Map.null_Default]);
             destinations[i].SetSprite(frameSprite[2]);
         }
     }

@@ -89,7 +89,7 @@ public class TitleList_MissionWindow : MonoBehaviour
 	}
 	void ShowMainList(ref bool hasMission)
 	{
-		if (gd.MainPlotProgress.flowName == GameEnum.MainStoryName.Null)
+		if (gd.MainPlotProgress.flowName == FlowName.NULL)
 		{
 			return;
 		}

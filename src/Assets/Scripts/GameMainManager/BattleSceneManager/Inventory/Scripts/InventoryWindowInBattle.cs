@@ -155,7 +155,7 @@ public class InventoryWindowInBattle : MonoBase
                 switch (currentTagIndex)
                 {
                     case (int)ForItemTag.Others:
-                        if (ii == ItemType.Food || ii == ItemType.Stuff)
+                        if (ii == ItemType.Food || ii == ItemType.Medicine)
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                     case (int)ForItemTag.Food:
@@ -163,7 +163,7 @@ public class InventoryWindowInBattle : MonoBase
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                     case (int)ForItemTag.Stuff:
-                        if (ii == ItemType.Stuff)
+                        if (ii == ItemType.Medicine)
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                 }

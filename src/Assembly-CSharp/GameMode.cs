@@ -1,0 +1,8 @@
+public enum GameMode
+{
+    Normal,
+    Anim,
+    StartMenu,
+    Battle,
+    Over,
+}

@@ -1,0 +1,5 @@
+public enum Platform
+{
+    PC,
+    Android,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Resources下的文件夹 见StaticData.resourcePath
+/// </summary>
+public enum ResourceType
+{
+    Illustration,
+    EnemyInfo,
+    BattleBG,
+}

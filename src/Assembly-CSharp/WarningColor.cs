@@ -1,0 +1,8 @@
+public enum WarningColor
+{
+    Red,
+    Gold,
+    Recipe,
+    white,
+    blue,
+}

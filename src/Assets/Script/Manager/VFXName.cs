@@ -1,0 +1,9 @@
+/// <summary>
+/// 序号对应 VFXManager.vfxPrefabs
+/// </summary>
+public enum VFXName
+{
+    Blood,
+    Blade,
+    CraftingFlare,
+}

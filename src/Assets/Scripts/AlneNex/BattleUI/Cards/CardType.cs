@@ -1,0 +1,6 @@
+public enum CardType
+{
+    Attack,
+    Defense,
+    Miji,
+}

@@ -1,0 +1,7 @@
+public enum ItemType
+{
+    Food,
+    Medicine,
+    MiJi,
+    Speical,
+}
