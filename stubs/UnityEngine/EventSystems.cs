@@ -1,0 +1,21 @@
+// Stand-in for Unity's EventSystems: the pointer-handler interfaces and PointerEventData, so that a host or test can
+// deliver a click by calling a handler as the EventSystem would. No input module, raycasting or event routing.
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+    public class EventSystem : MonoBehaviour
+    {
+        public static EventSystem current { get; set; }
+    }
+
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+}

@@ -1,0 +1,137 @@
+// Stand-in for Unity's Time, Application, Debug, PlayerPrefs, Screen and Input: virtual time from the Engine's frame
+// loop, paths the host/test sets, log lines to the console, preferences kept in memory (not written to disk), a fixed
+// screen size, and input that Engine.PressKey/PressMouse queue for the next frame. No real window, device or clock.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float deltaTime { get; internal set; }
+        public static float time => (float)Engine.now;
+    }
+
+    public static class Application
+    {
+        static string s_DataPath, s_PersistentDataPath;
+
+        public static string dataPath
+        {
+            get => s_DataPath ??= Path.Combine(AppContext.BaseDirectory, "Assets");
+            set => s_DataPath = value;
+        }
+
+        public static string streamingAssetsPath => dataPath + "/StreamingAssets";
+
+        public static string persistentDataPath
+        {
+            get => s_PersistentDataPath ??= Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "UnityStandIn")).FullName;
+            set => s_PersistentDataPath = value;
+        }
+
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static void Quit() => Engine.QuitRequested = true;
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLog(string text, LogType type) => logMessageReceived?.Invoke(text, "", type);
+    }
+
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static class Debug
+    {
+        static void Write(LogType type, string prefix, object message)
+        {
+            string text = message?.ToString() ?? "Null";
+            Console.WriteLine(prefix + text);
+            Application.RaiseLog(text, type);
+        }
+        public static void Log(object message) => Write(LogType.Log, "", message);
+        public static void LogWarning(object message) => Write(LogType.Warning, "[Warning] ", message);
+        public static void LogError(object message) => Write(LogType.Error, "[Error] ", message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        internal static void LogException(Exception e) => Write(LogType.Exception, "[Exception] ", e);
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+
+        public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+        public static void SetInt(string key, int value) => prefs[key] = value;
+        public static void SetFloat(string key, float value) => prefs[key] = value;
+        public static void SetString(string key, string value) => prefs[key] = value;
+        public static bool HasKey(string key) => prefs.ContainsKey(key);
+        public static void DeleteKey(string key) => prefs.Remove(key);
+        public static void Save() { }
+        internal static void Clear() => prefs.Clear();
+    }
+
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public static class Input
+    {
+        internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
+        internal static readonly HashSet<int> pendingMouse = new HashSet<int>(), mouseDown = new HashSet<int>(), mouseUp = new HashSet<int>(), released = new HashSet<int>();
+
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
+        public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
+        public static bool GetMouseButton(int button) => mouseDown.Contains(button);
+        public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);
+        public static Vector3 mousePosition => Vector3.zero;
+
+        // A queued press is down (and held) during the next frame and released in the frame after it.
+        internal static void BeginFrame()
+        {
+            keys.UnionWith(pendingKeys);
+            mouseUp.UnionWith(released);
+            mouseDown.UnionWith(pendingMouse);
+            released.Clear();
+            released.UnionWith(pendingMouse);
+            pendingKeys.Clear();
+            pendingMouse.Clear();
+        }
+
+        internal static void EndFrame()
+        {
+            keys.Clear();
+            mouseDown.Clear();
+            mouseUp.Clear();
+        }
+
+        internal static void Clear()
+        {
+            EndFrame();
+            pendingKeys.Clear();
+            pendingMouse.Clear();
+            released.Clear();
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+    }
+}
