@@ -64,7 +64,7 @@ public class FellowPack_CharWindow : MonoBehaviour
         equipSummary.text = string.Empty;
 
         skillDesText = transform.Find("SkillDes").GetComponent<Text>();
-        skillNameText = transform.Find("SkillName").GetComponentInChildren<Text>();
+        skillNameText = transform.Find("SkillName").GetComponentInChildren<Text>(true);
         skillNameText.text = skillDesText.text = string.Empty;
     }
 

@@ -12,7 +12,7 @@ public class TagManagerInInventory : MonoBehaviour
    
    public void Init()
    {
-      tagButtons = GetComponentsInChildren<Button>();
+      tagButtons = GetComponentsInChildren<Button>(true);
 
       for (int i = 0; i < tagButtons.Length; i++)
       {

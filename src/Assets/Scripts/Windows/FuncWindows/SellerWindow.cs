@@ -40,6 +40,7 @@ public class SellerWindow : WindowBase
     public override void Init()
     {
         base.Init();
+        RegisterEvent("OpenSellerWindow");
         gd = Singleton<GameManager>.Instance.GameData;
         allOwnedItems = gd.OwnedItems;
 
@@ -100,6 +101,13 @@ public class SellerWindow : WindowBase
         priceText.text = string.Format("售价:{0}", (((SupplyInfo)item.ThisItem).price/2).ToString());
 
         sellBtn.interactable = true;
+    }
+
+    public override void Execute(string eventcode, object args)
+    {
+        base.Execute(eventcode, args);
+        if (eventcode == "OpenSellerWindow")
+            ShowWindow((ItemType)args);
     }
 
     [Button("打开面板")]

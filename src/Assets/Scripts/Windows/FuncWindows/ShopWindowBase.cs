@@ -118,6 +118,12 @@ public class ShopWindowBase : WindowBase_FullPack
         desText.text = currentChosenSlot.GetDes();
     }
 
+    protected void OpenSellerWindow(ItemType itemType)
+    {
+        OnClickHide();
+        SendEvent("OpenSellerWindow", itemType);
+    }
+
     /// <summary>
     /// 点击购买物品
     /// </summary>

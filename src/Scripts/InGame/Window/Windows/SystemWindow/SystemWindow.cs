@@ -21,7 +21,7 @@ public class SystemWindow : WindowBase
         //get tag btns
         Transform main = transform.Find("Main");
         int index = 0;
-        foreach (TagBtn_SystemPack tag in main.Find("Tags").GetComponentsInChildren<TagBtn_SystemPack>())
+        foreach (TagBtn_SystemPack tag in main.Find("Tags").GetComponentsInChildren<TagBtn_SystemPack>(true))
         {
             tag.Init(OnClickTagBtn);
             tags[index] = tag;

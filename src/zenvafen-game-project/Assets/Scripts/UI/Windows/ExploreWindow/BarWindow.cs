@@ -1,4 +1,11 @@
+using UnityEngine.UI;
+
 public class BarWindow : ShopWindowBase {
+    public override void Init() {
+        base.Init();
+        fullPack.Find("SellButton").GetComponent<Button>().onClick.AddListener(() => OpenSellerWindow(ItemType.Food));
+    }
+
     public override void InitPossibleItem() {
         base.InitPossibleItem();
 
