@@ -1,0 +1,6 @@
+public static partial class Scenes
+{
+    public static void BuildBattle()
+    {
+    }
+}
