@@ -1,8 +1,9 @@
 // Stand-in for Unity's Time, Application, Debug, PlayerPrefs, Screen and Input: virtual time from the Engine's frame
-// loop, paths the host/test sets, log lines to the console, preferences kept in memory (not written to disk), a fixed
-// screen size, and input that Engine.PressKey/PressMouse queue for the next frame. No real window, device or clock.
+// loop, paths the host/test sets, log lines to the console, preferences kept in a file under persistentDataPath (read
+// again after Engine.Reset, as a new run of the game does), a fixed screen size, and input that Engine.PressKey/PressMouse queue for the next frame. No real window, device or clock.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -59,18 +60,43 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static Dictionary<string, object> cache;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+
+        static Dictionary<string, object> prefs
+        {
+            get
+            {
+                if (cache != null) return cache;
+                cache = new Dictionary<string, object>();
+                if (File.Exists(FilePath))
+                    foreach (string line in File.ReadAllLines(FilePath))
+                    {
+                        string[] p = line.Split('\t', 3);
+                        cache[p[0]] = p[1] == "i" ? int.Parse(p[2], CultureInfo.InvariantCulture) : p[1] == "f" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)p[2];
+                    }
+                return cache;
+            }
+        }
+
+        static void Store()
+        {
+            var lines = new List<string>();
+            foreach (var pair in prefs)
+                lines.Add(pair.Key + "\t" + (pair.Value is int ? "i" : pair.Value is float ? "f" : "s") + "\t" + Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+            File.WriteAllLines(FilePath, lines);
+        }
 
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => prefs[key] = value;
-        public static void SetFloat(string key, float value) => prefs[key] = value;
-        public static void SetString(string key, string value) => prefs[key] = value;
+        public static void SetInt(string key, int value) { prefs[key] = value; Store(); }
+        public static void SetFloat(string key, float value) { prefs[key] = value; Store(); }
+        public static void SetString(string key, string value) { prefs[key] = value; Store(); }
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) => prefs.Remove(key);
+        public static void DeleteKey(string key) { prefs.Remove(key); Store(); }
         public static void Save() { }
-        internal static void Clear() => prefs.Clear();
+        internal static void Clear() => cache = null;
     }
 
     public static class Screen
