@@ -107,6 +107,9 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
         uIManager_StartMenu.Init();
 
         enemyIndex = -5;
+        upcomingFlowNode = null;
+        nPCsManager = new NPCManager();
+        nPCsManager.Init();
         gameData.Init();
     }
 
@@ -216,9 +219,6 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
         {
             dataPathHead = StaticData.streamAssetFolder_Android;
         }
-        nPCsManager = new NPCManager();
-        nPCsManager.Init();
-        
         var evenetManager = gameObject.AddComponent<EventManager>();
         evenetManager.Init();// ----------------------------------Manager
         transform.localScale = Vector2.one;
@@ -301,6 +301,7 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
             //执行判定
             if (data.Health > 0)
                 data.NextDay();
+            tempDataBlock.IsMetEnemy = false;
             
             
             

@@ -91,7 +91,9 @@ public class SystemWindow : WindowBase
     void InitPanel()
     {
         gameObject.SetActive(true);
-
+        if (currentTag != null)
+            currentTag.ChooseOrUnChooseBtn(false);
+        currentTag = null;
         OnClickTagBtn(tags[0]);
     }
     #endregion
