@@ -26,6 +26,7 @@ public class ItemPack_CraftSytem : MonoBehaviour
     #region new stuff
     public List<TriedItemsStruct> triedItems = new List<TriedItemsStruct>(3);
     private bool correntCombination = true;
+    private Coroutine crossCo;
 
     #endregion
     public void Init()
@@ -172,8 +173,8 @@ public class ItemPack_CraftSytem : MonoBehaviour
                     return;
                 }
             }
-            StopCoroutine(ShowUnCorretCombination());
-            StartCoroutine(ShowUnCorretCombination());
+            if (crossCo != null) StopCoroutine(crossCo);
+            crossCo = StartCoroutine(ShowUnCorretCombination());
         }
     }
 

@@ -18,6 +18,7 @@ public class LocationNPCWindow : MonoBase
 
     Image sceneImg;
     Text locationDes;
+    string desStr;
     Text locationTitle;
     Button chatBtn;
     Button functionBtn;
@@ -121,7 +122,7 @@ public class LocationNPCWindow : MonoBase
         thisWindowType = activatedWindowBase.thisWindowType;
         var locationInfo = LocationManager.Instance.locations[thisWindow.thisWindowType];
         sceneImg.sprite = locationInfo.sceneImg;
-        locationDes.text = locationInfo.des;
+        desStr = locationInfo.des;
         locationTitle.text = locationInfo.locationName;
 
         functionBtnName.text = locationInfo.btnText;
@@ -163,7 +164,7 @@ public class LocationNPCWindow : MonoBase
         chosenTaskIndex = -5;
 
         sceneImg.sprite = info.sceneImg;
-        locationDes.text = info.des;
+        desStr = info.des;
         locationTitle.text = info.locationName;
         functionBtnName.text = info.btnText;
         foreach (var npc in nPCs)
@@ -180,6 +181,7 @@ public class LocationNPCWindow : MonoBase
     {
         nPCsManager = Singleton<GameManager>.Instance.nPCsManager;
         var gd = Singleton<GameManager>.Instance.GameData;
+        locationDes.text = desStr;
 
         int thisNPCIndex = 0;
 
