@@ -20,13 +20,12 @@ public static partial class Scenes
     {
         prefabs = new GameObject("Prefabs"); prefabs.SetActive(false);
         // root helpers
-        var lm = new GameObject("LocationManager"); lm.SetActive(false);
+        var lm = new GameObject("LocationManager");
         var raw = new List<LocationInfo>();
         foreach (WindowType t in new[] { WindowType.八方酒馆, WindowType.药庐, WindowType.集市, WindowType.武馆, WindowType.寒潭, WindowType.密林, WindowType.后山, WindowType.铁匠铺, WindowType.驿站, WindowType.渡口 })
             raw.Add(new LocationInfo { windowType = t, locationName = t.ToString(), des = "des of " + t, btnText = "功能" });
-        Set(lm.AddComponent<LocationManager>(), "locationRawData", raw); lm.SetActive(true);
-        var wm = new GameObject("WarningMsg"); wm.SetActive(false);
-        var w = wm.AddComponent<WarningMsgManager>(); w.ShowBox = Txt("WarningMsg/Box"); w.ShowBoxVisual = Txt("WarningMsg/Visual"); wm.SetActive(true);
+        Set(lm.AddComponent<LocationManager>(), "locationRawData", raw);
+        var w = Make("WarningMsg", typeof(WarningMsgManager)).GetComponent<WarningMsgManager>(); w.ShowBox = Txt("WarningMsg/Box"); w.ShowBoxVisual = Txt("WarningMsg/Visual");
         Txt("ConfirmPanel/Content"); Btn("ConfirmPanel/Confirm"); Btn("ConfirmPanel/Cancel"); Make("ConfirmPanel", typeof(ConfirmWarningPanel));
         var sm = Make("SpriteManager", typeof(SpriteManager)).GetComponent<SpriteManager>();
         var flare = Prefab("Flare", typeof(VFXController));
