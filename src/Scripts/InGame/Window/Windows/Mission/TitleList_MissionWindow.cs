@@ -85,6 +85,7 @@ public class TitleList_MissionWindow : MonoBehaviour
 		foreach (var item in titleItemlist)
 		{
 			item.Hide();
+			item.SetSprite(titleFrameSprite[0]);
 		}
 	}
 	void ShowMainList(ref bool hasMission)
