@@ -42,25 +42,28 @@ public class CharacterAndMissionTests : TownTest
     }
 
     [Fact]
-    public void TwoFellowsAtMostGoIntoTheTeam()
+    public void TwoFellowsAtMostGoIntoTheTeamFromPagesOfFour()
     {
         NewGameInTown();
-        int[] ids = DataBaseAccess.AllFellows.Keys.Take(3).ToArray();
+        int[] ids = DataBaseAccess.AllFellows.Keys.Take(5).ToArray();
         foreach (int id in ids) Data.FellowJoinOrQuitTeam(id, true);
         Open(WindowType.人物);
         Click(C + "LeftPack/Tags/Tag2");
         string f = C + "RightPack/FellowPack/Fellows/FellowContainer/F";
 
-        Assert.Equal(ids.Select(i => DataBaseAccess.AllFellows[i].name), Shown(C + "RightPack/FellowPack/Fellows/FellowContainer").Take(3));
-        Assert.False(Find<Transform>(f + "3").gameObject.activeSelf);
+        string[] names = ids.Select(i => DataBaseAccess.AllFellows[i].name).ToArray();
+        Assert.Equal(names.Take(4), Shown(C + "RightPack/FellowPack/Fellows/FellowContainer"));
         Click(f + "0");
         Assert.Equal(DataBaseAccess.AllFellows[ids[0]].skillName, Text(C + "RightPack/FellowPack/SkillName"));
         for (int i = 0; i < 3; i++) Click(f + i + "/InTeamBtn");
         Assert.Equal(ids.Take(2), Data.EquippedFellows);
-        Assert.Equal("当前上阵伙伴(2/2): " + DataBaseAccess.AllFellows[ids[0]].name + "  " + DataBaseAccess.AllFellows[ids[1]].name + "  ", Text(C + "RightPack/FellowPack/EquipSummary"));
+        Assert.Equal("当前上阵伙伴(2/2): " + names[0] + "  " + names[1] + "  ", Text(C + "RightPack/FellowPack/EquipSummary"));
         Click(f + "0/InTeamBtn");
         Click(f + "2/InTeamBtn");
         Assert.Equal(new[] { ids[1], ids[2] }, Data.EquippedFellows);
+        Click(C + "RightPack/FellowPack/Fellows/RightButton");
+        Assert.Equal(new[] { names[4] }, Shown(C + "RightPack/FellowPack/Fellows/FellowContainer"));
+        Assert.True(Find<Transform>(C + "RightPack/FellowPack/Fellows/LeftButton").gameObject.activeSelf);
         AssertNoExceptions();
     }
 

@@ -144,6 +144,34 @@ public class TownWindowsTests : TownTest
     }
 
     [Fact]
+    public void TheBlacksmithAndTheYiZhanRefuseAPlayerShortOfMoney()
+    {
+        NewGameInTown();
+        Data.ChangeMoney(10 - Data.Money);
+        Data.UnlockMap(Map.汉水);
+        Unlock(WindowType.铁匠铺);
+        OpenAtNpc(WindowType.铁匠铺);
+        Click("Canvas_Vary/LocationNPC/RightPack/ButtonPack/FunctionBtn");
+        Click(W + "BlackSmith/RightPanel/Cards/Card0");
+        Assert.Equal(5, Data.BaseCards[0].value);
+        Assert.Equal(3, Data.CurrentAction);
+        Assert.Contains("金钱不足", Warning);
+        Click(W + "BlackSmith/Close");
+        Run(1f);
+
+        OpenAtNpc(WindowType.驿站);
+        Click(W + "YiZhan/RightPanel/ButtonContainer/Des1");
+        Click(W + "YiZhan/RightPanel/ButtonContainer/Des0");
+        Assert.False(Find<Button>(W + "YiZhan/RightPanel/SetOutBtn").interactable);
+        Click(W + "YiZhan/RightPanel/ButtonContainer/Des1");
+        Click(W + "YiZhan/RightPanel/SetOutBtn");
+        Run(2f);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Assert.Equal(10, Data.Money);
+        AssertNoExceptions();
+    }
+
+    [Fact]
     public void TheYiZhanTakesThePlayerToHanShui()
     {
         NewGameInTown();
@@ -159,6 +187,27 @@ public class TownWindowsTests : TownTest
         Assert.Equal(money - 20, Data.Money);
         Assert.Equal(2, Data.CurrentDay);
         Assert.Equal("2", Text("Canvas_Vary/TopMostProperties/Time/Value"));
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void TheCrossingTalkOfTheStoryPlaysBeforeTheJourney()
+    {
+        NewGameInTown();
+        Data.MainPlotProgress = new FlowProgress(FlowName.汉水行, 1, 1);
+        Data.GetItem("Spe3");
+        Data.UnlockMap(Map.汉水);
+        OpenAtNpc(WindowType.驿站);
+        Click(W + "YiZhan/RightPanel/ButtonContainer/Des1");
+        Click(W + "YiZhan/RightPanel/SetOutBtn");
+
+        Assert.True(Engine.RunUntil(() => Find<Transform>("Canvas_Vary/PlotTalk").gameObject.activeSelf, 2f));
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
+        Engine.PressKey(KeyCode.P);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
+        Assert.Equal(2, Data.MainPlotProgress.currentSeg);
+        Assert.False(Data.OwnedItems.ContainsKey("Spe3"));
+        Assert.Equal(2, Data.CurrentDay);
         AssertNoExceptions();
     }
 }
