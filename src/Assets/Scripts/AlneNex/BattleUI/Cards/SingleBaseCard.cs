@@ -51,15 +51,14 @@ public class SingleBaseCard : SingleCard
     public void ChangeValue(int changedValue , int boostedValue = 0)
     {
         this.value += changedValue + boostedValue;
+        if (this.value < 0)
+            this.value =0;
         valueText.text = this.value.ToString();
 
         if (changedValue == 0 && boostedValue == 0)
             return;
       
         valueText.BuffHint();
-
-        if (this.value < 0)
-            this.value =0;
 
         valueText.color = changedValue + boostedValue > 0 ? Color.green : Color.red;
         valueText.DOColor(Color.black, 1).SetEase(Ease.InQuint);

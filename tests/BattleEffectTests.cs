@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The enemies' hooks, the mijis' put and action effects, supplies and fellow skills, each in a battle begun by GameManager.StartBattle.
+public class BattleEffectTests : GameTest
+{
+    enum When { Start, Duels, NextTurn }
+
+    static BattleSceneControl Control => Object.FindObjectOfType<BattleSceneControl>();
+    static SharedInfoInBattle Shared => (SharedInfoInBattle)typeof(BattleSceneControl).GetField("sharedInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control);
+    static BattlePace Pace => Shared.currentPace;
+    static Enemy Foe => Shared.enemy;
+    static int FoeLost => Foe.enemyInfo.health - Foe.currentHealth;
+    static int Stat(EntityStat s, StatType t) => s.stats.TryGetValue(t, out int n) ? n : 0;
+    static string Stats(EntityStat s) => string.Join(" ", s.stats.OrderBy(p => p.Key).Select(p => p.Key + "" + p.Value));
+    static SingleBaseCard Mine(int i) => Find<PlayerCardHolderInBattle>("Canvas/PlayerSide/PlayerCardHolder").FilledCards[i];
+    static SingleBaseCard Theirs(int i) => Find<EnemyCardHolderInBattle>("Canvas/EnemyCardHolder").FilledCards[i];
+    static EventTriggerScriptable HandSlot() => Find<CardChooseInBattle>("Canvas/CardChoose").GetComponentsInChildren<EventTriggerScriptable>().FirstOrDefault(s => s.enabled);
+
+    // A new game with a deck of `mine` cards, then a battle against enemy `id` (every enemy's deck made of `foeCard`), until the hand is dealt.
+    void Battle(int id, BaseCard foeCard, Func<CardType> mine, params int[] fellows)
+    {
+        StartNewGame();
+        Data.BaseCards.Clear();
+        Data.BaseCards.Add(new BaseCard { cardType = mine(), value = 5 });
+        foreach (EnemyInfo e in Resources.LoadAll<EnemyInfo>("Enemy"))
+        {
+            e.baseCards = new List<BaseCard> { foeCard };
+        }
+        foreach (int f in fellows) Data.EquipOrUnequipFellow(f);
+        GM.StartBattle(id);
+        Assert.True(Engine.RunUntil(() => Control != null && Shared.enemy != null && Pace == BattlePace.BaseCard, 10f));
+        Assert.True(Engine.RunUntil(() => HandSlot() != null, 3f));
+    }
+
+    // Three hand cards let go away from the slots (each goes to the first free slot), then Attack: the Miji pace.
+    void PlaceHandAndConfirm()
+    {
+        for (int k = 0; k < 3; k++)
+        {
+            HandSlot().OnPointerDown(null);
+            EventManager.Instance.OnSendEvent("DragCardToClosestSlot", OnMouseUI_Battle.dragedCard);
+        }
+        Click("Canvas/PlayerSide/Attack");
+        Assert.Equal(BattlePace.Miji, Pace);
+    }
+
+    // The first miji in hand dragged onto a holder slot: pointer-down, the slot hovered while the button is held, release.
+    void DropMiji(string slot)
+    {
+        Assert.True(Engine.RunUntil(() => HandSlot() != null, 3f));
+        HandSlot().OnPointerDown(null);
+        new GameObject("Hover").AddComponent<HoverWhileHeld>().target = Find<EventTriggerScriptable>(slot);
+        Engine.PressMouse(0);
+        Engine.Step();
+        Engine.Step();
+    }
+
+    // Each duel: the player's attack of 1 against the enemy's attack of 10. Read at the start, after the three duels, or at the next turn's start.
+    static readonly Dictionary<int, (When when, Func<int> read, int min, int max)> enemyCases = new()
+    {
+        [1] = (When.NextTurn, () => FoeLost, 13, 13),                              // Baozi hurts itself 10 at turn start
+        [2] = (When.Duels, () => Stat(Data.Stats, StatType.Poisoned), 6, 6),       // Worm: +2 poison a hit
+        [3] = (When.Duels, () => Stat(Data.Stats, StatType.Weak), 1, 3),           // Gator: 50 % weak a hit
+        [4] = (When.Start, () => Stat(Foe.stats, StatType.Dodge), 25, 25),         // Monkey spawns with 25 dodge
+        [5] = (When.Duels, () => FoeLost, 0, 0),                                    // Spider heals 2 of each 10 dealt
+        [6] = (When.NextTurn, () => Stat(Foe.stats, StatType.Strong), 2, 2),       // Eagle
+        [7] = (When.Duels, () => Stat(Foe.stats, StatType.Strong), 6, 6),          // Aps: +2 strong when hit
+        [8] = (When.Duels, () => Stat(Data.Stats, StatType.Weak), 3, 3),           // Egret
+        [9] = (When.Duels, () => Stat(Data.Stats, StatType.Poisoned), 3, 3),       // TangMenScout poisons when hit
+        [10] = (When.NextTurn, () => Data.Health, 65, 65),                         // QuXi: 30 from the duels, 5 at turn start
+        [14] = (When.Duels, () => FoeLost, 1, 1),                                   // LiZheng heals up to 5 before each hit
+        [16] = (When.Duels, () => Stat(Data.Stats, StatType.Poisoned), 1, 3),      // Bee: 50 % poison a hit
+        [17] = (When.Duels, () => Stat(Foe.stats, StatType.Weak), 6, 6),           // YaoXian weakens itself when hit
+        [20] = (When.Duels, () => Stat(Data.Stats, StatType.Blood), 3, 3),
+        [22] = (When.NextTurn, () => Stat(Data.Stats, StatType.Blood), 2, 2),
+        [25] = (When.NextTurn, () => Stat(Foe.stats, StatType.Shield), 1, 1),
+        [27] = (When.Duels, () => Data.Neili, 4, 4),                                // −2 neili a hit
+        [28] = (When.NextTurn, () => Stat(Foe.stats, StatType.Strong), 1, 3),
+    };
+    public static IEnumerable<object[]> Enemies => enemyCases.Keys.Select(k => new object[] { k });
+
+    [Theory, MemberData(nameof(Enemies))]
+    public void EachEnemyClassDoesWhatItsHookSays(int id)
+    {
+        var c = enemyCases[id];
+        Battle(id, new BaseCard { cardType = CardType.Attack, value = 10 }, () => CardType.Attack);
+        if (c.when != When.Start)
+        {
+            PlaceHandAndConfirm();
+            for (int i = 0; i < 3; i++) Mine(i).Value = 1;
+            Click("Canvas/PlayerSide/Attack");
+            Assert.True(Engine.RunUntil(() => Pace == BattlePace.TurnOver, 10f));
+            if (c.when == When.NextTurn) Assert.True(Engine.RunUntil(() => Pace == BattlePace.BaseCard, 3f));
+        }
+        int got = c.read();
+        Assert.True(got >= c.min && got <= c.max, $"enemy {id} ({Foe.GetType().Name}): {got}");
+        AssertNoExceptions();
+    }
+
+    static string Text(SingleBaseCard card) => card.transform.Find("Value").GetComponent<Text>().text;
+    static void Ailing()
+    {
+        foreach (var t in new[] { StatType.Weak, StatType.Poisoned, StatType.Blood, StatType.Strong }) Data.GetStat(t, 1);
+    }
+
+    // Each miji dropped on the first own card (the first enemy card for enemy targets) in the Miji pace. Put effects are read
+    // after the drop; action effects (fight) after the first duel, the enemy's card an attack of 20.
+    static readonly Dictionary<string, (Action setup, bool fight, Func<string> read, string expected)> mijiCases = new()
+    {
+        ["Miji2"] = (null, false, () => $"{Data.Health}", "95"),
+        ["Miji4"] = (null, false, () => $"{Shared.strPoint}", "3"),
+        ["Miji5"] = (() => { Data.GetStat(StatType.Poisoned, 2); Foe.EnemyGetState(StatType.Poisoned, 3); }, false, () => $"{Stats(Data.Stats)}/{Stats(Foe.stats)}", "Poisoned4/Poisoned6"),
+        ["Miji6"] = (Ailing, false, () => Stats(Data.Stats), "Strong1"),
+        ["Miji9"] = (null, false, () => $"{Shared.strPoint} {Stats(Data.Stats)}", "3 Weak4"),
+        ["Miji10"] = (null, false, () => Stats(Data.Stats), "Shield1"),
+        ["Miji13"] = (null, false, () => Stats(Data.Stats), "Dodge4"),
+        ["Miji16"] = (null, false, () => Stats(Data.Stats), "Defense1"),
+        ["Miji17"] = (() => { Data.GetStat(StatType.Dodge, 3); Mine(0).Value = 0; }, false, () => $"{Mine(0).Value}", "7"),
+        ["Miji19"] = (Ailing, false, () => Stats(Data.Stats), "Strong1 Defense1"),
+        ["Miji20"] = (null, false, () => Stats(Data.Stats), "Crit4"),
+        ["Miji21"] = (() => { Foe.EnemyGetState(StatType.Strong, 2); Theirs(0).Value = 2; }, false, () => $"[{Stats(Foe.stats)}] {Theirs(0).Value} {Text(Theirs(0))}", "[] 0 0"),
+        ["Miji23"] = (() => { Data.GetStat(StatType.Blood, 2); Data.GetStat(StatType.Poisoned, 3); }, false, () => Stats(Data.Stats), "Poisoned3 Crit5 Blood2"),
+        ["Miji24"] = (Ailing, false, () => Stats(Data.Stats), "Strong1"),
+        ["Miji25"] = (null, false, () => Stats(Data.Stats), "Strong5"),
+        ["Miji26"] = (() => { Ailing(); Data.ChangeTili(-5); }, false, () => $"{Stats(Data.Stats)} {Data.Neili} {Data.Tili}", "Strong1 9 7"),
+        ["Miji27"] = (null, false, () => Stats(Data.Stats), "Shield1"),
+        ["Miji29"] = (null, false, () => Stats(Foe.stats), "Weak2"),
+        ["Miji30"] = (() => Data.GetStat(StatType.Shield, 2), false, () => Stats(Data.Stats), "Shield4"),
+        ["Miji31"] = (null, false, () => Stats(Data.Stats), "Strong2 Crit5 Dodge5"),
+        ["Miji32"] = (() => { Data.ChangeNeili(-5); Data.ChangeTili(-5); }, false, () => $"{Data.Health} {Data.Neili} {Data.Tili}", "80 10 10"),
+        ["Miji33"] = (() => { Data.GetStat(StatType.Shield, 2); Mine(0).Value = 0; }, false, () => $"{Mine(0).Value}", "10"),
+        ["Miji34"] = (() => Data.ChangeHealth(-60), false, () => $"{FoeLost}", "15"),
+        ["Miji35"] = (() => { Foe.currentHealth = Foe.enemyInfo.health / 2; Mine(0).Value = 0; }, false, () => $"{Mine(0).Value}", "17"),
+        ["Miji36"] = (() => EventManager.Instance.OnSendEvent("ChangeStrPointInBattle", 2), false, () => $"{Shared.strPoint} {Stats(Data.Stats)}", "0 Defense3"),
+        ["Miji37"] = (() => { Data.ChangeNeili(-10); Data.ChangeTili(-10); }, false, () => $"{Shared.strPoint} {Data.Neili} {Data.Tili}", "0 7 7"),
+        ["Miji38"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
+        ["Miji39"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
+        ["Miji3"] = (null, true, () => Stats(Foe.stats), "Poisoned5"),
+        ["Miji7"] = (() => { Data.ChangeHealth(-50); Mine(0).Value = 7; }, true, () => $"{Data.Health}", "45"),   // 50 + half of 10 blocked − 10
+        ["Miji8"] = (() => { Data.ChangeNeili(-10); Data.ChangeTili(-10); }, true, () => $"{Data.Neili} {Data.Tili}", "10 10"),
+        ["Miji11"] = (null, true, () => Stats(Foe.stats), "Weak3"),
+        ["Miji15"] = (() => Mine(0).Value = 7, true, () => $"{FoeLost}", "15"),
+        ["Miji18"] = (null, true, () => Stats(Foe.stats), "Blood4"),
+        ["Miji22"] = (() => { Data.ChangeHealth(-50); Mine(0).Value = 6; }, true, () => $"{Data.Health}", "35"),  // 50 + half of 10 dealt − 20
+    };
+    public static IEnumerable<object[]> Mijis => mijiCases.Keys.Select(k => new object[] { k });
+
+    [Theory, MemberData(nameof(Mijis))]
+    public void EachMijiEffectDoesWhatItsClassSays(string id)
+    {
+        var c = mijiCases[id];
+        bool onFoe = false;
+        Battle(3, new BaseCard { cardType = CardType.Attack, value = 20 }, () =>
+        {
+            Data.EquipMiji(id);
+            var targets = DataBaseAccess.GetCard(id).mijiCardTypes;
+            onFoe = !targets.Contains(MijiCardTarget.SelfAtk) && !targets.Contains(MijiCardTarget.SelfDef);
+            return targets.Contains(MijiCardTarget.SelfDef) && !targets.Contains(MijiCardTarget.SelfAtk) ? CardType.Defense : CardType.Attack;
+        });
+        PlaceHandAndConfirm();
+        c.setup?.Invoke();
+        DropMiji(onFoe ? "Canvas/EnemyCardHolder/ESlot0" : "Canvas/PlayerSide/PlayerCardHolder/Slot0");
+        Assert.Null(OnMouseUI_Battle.dragedCard);
+        if (c.fight)
+        {
+            Click("Canvas/PlayerSide/Attack");
+            Assert.True(Engine.RunUntil(() => Mine(0) == null, 3f));
+        }
+        Assert.Equal(c.expected, c.read());
+        AssertNoExceptions();
+    }
+}
+
+// Hovers a slot in the frame the mouse button is held, as the pointer passing over it does.
+public class HoverWhileHeld : MonoBehaviour
+{
+    public EventTriggerScriptable target;
+
+    void Update()
+    {
+        if (target != null && Input.GetMouseButton(0))
+        {
+            target.OnPointerEnter(null);
+            target = null;
+        }
+    }
+}
