@@ -177,6 +177,96 @@ public class BattleEffectTests : GameTest
         Assert.Equal(c.expected, c.read());
         AssertNoExceptions();
     }
+
+    const string Window = "Canvas/InventoryPack/InBattleInventoryWindow";
+    static ItemInInventory Slot(string item) => Find<Transform>(Window + "/ItemPack").GetComponentsInChildren<ItemInInventory>().FirstOrDefault(i => i.ThisItem?.ID == item);
+
+    void UseItem(string item)
+    {
+        Slot(item).transform.Find("ItemFrame").GetComponent<EventTriggerScriptable>().OnPointerClick(null);
+        Click(Window + "/UseItem");
+    }
+
+    [Fact]
+    public void ASupplyUsedInBattleCostsAStrPointAndAppliesItsValuesAndSkill()
+    {
+        Battle(3, new BaseCard { cardType = CardType.Attack, value = 10 }, () =>
+        {
+            Data.GetItem("Food11", 2);
+            Data.GetItem("Medi17");
+            Data.GetStat(StatType.Weak, 2);
+            Data.ChangeHunger(-50);
+            Data.ChangeHealth(-75);
+            return CardType.Attack;
+        });
+        Click("Canvas/InventoryPack/InventoryButton");
+        UseItem("Food11");   // hunger +10, Couraged 3, Weak removed
+        Assert.Equal("Couraged3 60 1 1", $"{Stats(Data.Stats)} {Data.Hunger} {Shared.strPoint} {Data.OwnedItems["Food11"]}");
+        UseItem("Medi17");   // 25 + 5, then its skill: +45 at no more than 30 % health
+        Assert.Equal("75 0", $"{Data.Health} {Shared.strPoint}");
+        Assert.False(Data.OwnedItems.ContainsKey("Medi17"));
+        Assert.Null(Slot("Medi17"));
+        UseItem("Food11");   // no str point left
+        Assert.Equal(1, Data.OwnedItems["Food11"]);
+        Assert.Contains("策略点不足", WarningMsgManager.Instance.ShowBox.text);
+        AssertNoExceptions();
+    }
+
+    static EventTriggerScriptable Fellow(int i) => Find<EventTriggerScriptable>("Canvas/FellowSkills/Fellow" + i);
+    static string Cooldown(int i) => Find<Transform>($"Canvas/FellowSkills/Fellow{i}/CDMask").gameObject.activeSelf ? Find<Text>($"Canvas/FellowSkills/Fellow{i}/CDMask/CDText").text : "ready";
+
+    // Fellow id → (setup, what the skill does, its cooldown). The enemy is the Gator (70 health).
+    static readonly Dictionary<int, (Action setup, Func<string> read, string expected, string cd)> fellowCases = new()
+    {
+        [1] = (null, () => $"{FoeLost} {Stats(Foe.stats)}", "15 Weak4 Blood4", "4"),     // GuSkill
+        [2] = (null, () => $"{FoeLost}", "14", "4"),                                      // HaiSkill: 20 % of 70
+        [3] = (null, () => $"{FoeLost} {Stats(Foe.stats)}", "10 Poisoned2", "2"),        // HuaDianZiSkill
+        [4] = (() => Data.ChangeHealth(-50), () => $"{Data.Health}", "60", "2"),          // HuaXiangWanSkill: 10 % of 100
+        [5] = (() => Foe.EnemyGetState(StatType.Blood, 1), () => $"{FoeLost}", null, "5"), // LianChengSkill: 5 hits of 1..10, +2 on a bleeding enemy
+        [7] = (() => Foe.EnemyGetState(StatType.Poisoned, 4), () => $"{FoeLost} {Stats(Foe.stats)}", "10 ", "6"),  // WenSkill: 1+2+3+4, poison gone
+    };
+    public static IEnumerable<object[]> Fellows => fellowCases.Keys.Select(k => new object[] { k });
+
+    [Theory, MemberData(nameof(Fellows))]
+    public void EachFellowSkillRunsFromItsButtonThenCoolsDown(int id)
+    {
+        var c = fellowCases[id];
+        Battle(3, new BaseCard { cardType = CardType.Defense, value = 0 }, () => CardType.Defense, id);
+        c.setup?.Invoke();
+        string expected = c.expected;
+        if (expected == null)
+        {
+            UnityEngine.Random.InitState(id);
+            expected = $"{Enumerable.Range(0, 5).Sum(_ => UnityEngine.Random.Range(1, 11) + 2)}";
+            UnityEngine.Random.InitState(id);
+        }
+        Fellow(0).OnPointerClick(null);
+        Run(1.5f);
+        Assert.Equal(expected, c.read());
+        Assert.Equal(c.cd, Cooldown(0));
+        Assert.False(Fellow(0).enabled);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void AFellowSkillCoolsDownTurnByTurnAndMiji40ResetsIt()
+    {
+        Battle(3, new BaseCard { cardType = CardType.Defense, value = 0 }, () => { Data.EquipMiji("Miji40"); return CardType.Defense; }, 4, 3);
+        Fellow(0).OnPointerClick(null);
+        Fellow(1).OnPointerClick(null);
+        Assert.Equal("2 2", $"{Cooldown(0)} {Cooldown(1)}");
+        PlaceHandAndConfirm();
+        Click("Canvas/PlayerSide/Attack");
+        Assert.True(Engine.RunUntil(() => Pace == BattlePace.BaseCard, 10f));
+        Assert.Equal("1 1", $"{Cooldown(0)} {Cooldown(1)}");
+        Assert.False(Fellow(0).enabled);
+        Assert.True(Engine.RunUntil(() => HandSlot() != null, 3f));
+        PlaceHandAndConfirm();
+        DropMiji("Canvas/PlayerSide/PlayerCardHolder/Slot0");
+        Assert.Equal("ready ready", $"{Cooldown(0)} {Cooldown(1)}");
+        Assert.True(Fellow(0).enabled && Fellow(1).enabled);
+        AssertNoExceptions();
+    }
 }
 
 // Hovers a slot in the frame the mouse button is held, as the pointer passing over it does.
