@@ -114,12 +114,10 @@ public class TownWindowsTests : TownTest
         Assert.StartsWith("遭遇到了", reward);
         Assert.True(GM.tempDataBlock.IsMetEnemy);
         Assert.False(Find<Button>(W + "Milin/RightPanel/ExploreButton").interactable);
-        AssertNoExceptions();
 
-        // UponLoadInBattleScene throws here until Scenes.BuildBattle makes the battle scene's objects.
-        Record.Exception(() => Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Battle", 5f));
-        Assert.Equal("Battle", SceneManager.GetActiveScene().name);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Battle", 5f));
         Assert.Equal("遭遇到了" + (EnemyName)GM.EnemyIndex, reward);
+        AssertNoExceptions();
     }
 
     [Fact]
