@@ -96,6 +96,10 @@ public class ChangeStorySegNode : FlowNode
     {
         Singleton<GameManager>.Instance.GameData.MainPlotProgress = new FlowProgress(targetFlow, 0, 0);
         Debug.Log($"<color=blue>主线已经转到{targetFlow}</color>");
+        if (finishAct != null)
+        {
+            finishAct();
+        }
     }
 }
 
