@@ -248,4 +248,32 @@ public class StoryTests : GameTest
         Assert.Contains(FlowName.药庐求药, Data.ReadyFlow);
         AssertNoExceptions();
     }
+
+    [Fact]
+    public void ATriggerConditionChecksTheDayTheIntervalTheNPCTheLocationAndTheItems()
+    {
+        StartNewGame();
+        EndTalk();
+        var nodes = StoryFlowSystem.Instance.AllMainStories[FlowName.风起安永镇].nodes;
+        Assert.False(nodes[2].meetTriggerCondition(0));
+        Data.CurrentDay = 2;
+        Assert.True(nodes[2].meetTriggerCondition(1));
+        Assert.False(nodes[2].meetTriggerCondition(2));
+        Assert.True(nodes[3].meetTriggerCondition(0, 8, WindowType.集市));
+        Assert.False(nodes[3].meetTriggerCondition(0, 1, WindowType.集市));
+        Assert.False(nodes[3].meetTriggerCondition(0, 8, WindowType.八方酒馆));
+        Data.RemoveItem("Food1", 1);
+        Assert.False(nodes[3].meetTriggerCondition(0, 8, WindowType.集市));
+    }
+
+    [Fact]
+    public void ANodeTakingMoreMoneyThanHeldTakesAndToastsWhatWasHeld()
+    {
+        StartAt(FlowName.风起安永镇, 2, 2);
+        Data.ChangeMoney(5 - Data.Money);
+        EndTalk();
+        Assert.Equal(0, Data.Money);
+        Assert.Contains("失去银两</color>5", Toasts);
+        AssertNoExceptions();
+    }
 }

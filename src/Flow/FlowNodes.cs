@@ -169,15 +169,16 @@ public class FlowResult
         GameData gd = Singleton<GameManager>.Instance.GameData;
 
         // 银两变化
+        int lostMoney = Mathf.Min(gd.Money, Mathf.Abs(rewardMoney));
         gd.ChangeMoney(rewardMoney);
         EventManager.Instance.OnSendEvent("OnUpdateMoney", null);
         if (rewardMoney > 0)
         {
             WarningMsgManager.Instance.ShowMsg("获得银两" + rewardMoney, WarningColor.Gold);
         }
-        else if (rewardMoney < 0 && gd.Money > 0)
+        else if (rewardMoney < 0 && lostMoney > 0)
         {
-            WarningMsgManager.Instance.ShowMsg("<color=magenta>失去银两</color>" + Mathf.Min(gd.Money, Mathf.Abs(rewardMoney)), WarningColor.Red);
+            WarningMsgManager.Instance.ShowMsg("<color=magenta>失去银两</color>" + lostMoney, WarningColor.Red);
         }
 
         if (itemRewarded != null)
