@@ -44,7 +44,7 @@ public class HealthBarInBattle : MonoBase
         if (previous == current)
             return;
 
-        if (previous < current)
+        if (previous > current)
         {
             ReduceHealthAnim(current, maxhealth, action);
         }
