@@ -189,13 +189,15 @@ public class BattleSceneControl : MonoBase
         });
         if (activatedEnemy != null)
         {
-            activatedEnemy.stats.OnTurnOver(delegate
+            Enemy enemy = activatedEnemy;
+            enemy.stats.OnTurnOver(delegate
             {
-                StatUI.OnUpdateStat(activatedEnemy.stats, false);
+                StatUI.OnUpdateStat(enemy.stats, false);
             });
+            if (!isActive) return;
             activatedEnemy.TurnOverAction();
             playerHealthBar.ChangeHealth(health, gameData.Health, gameData.MaxHealth);
-            NextPace();
+            if (isActive) NextPace();
         }
     }
 
@@ -243,6 +245,7 @@ public class BattleSceneControl : MonoBase
             {
                 sharedInfo.duelTime = duelIndex;
                 yield return new WaitForSeconds(1.2f);
+                if (!isActive) yield break;
                 duelIndex++;
                 if (duelIndex < 3)
                 {
@@ -311,7 +314,7 @@ public class BattleSceneControl : MonoBase
         else if (player.CardType == CardType.Defense && enemy.CardType == CardType.Defense)
         {
             sharedInfo.playerDmg = ((player.isBothAtkaandDed == true) ?
-                FunctionScript.DealtDmg(enemy.Value, gameData.Stats, activatedEnemy.stats, enemy.Value) :
+                FunctionScript.DealtDmg(player.Value, gameData.Stats, activatedEnemy.stats, enemy.Value) :
                 new DmgStruct { dmg = 0 });
             sharedInfo.enemyDmg = new DmgStruct { dmg = 0 };
             enemyControl.DefenseAnim();
@@ -324,6 +327,7 @@ public class BattleSceneControl : MonoBase
 
     private void EndBattle(bool isWinning)
     {
+        if (!isActive) return;
         transform.DOScale(originalSize, 0.5f);
         isActive = false;
         battleSceneUi.transform.DOScale(1f, 0.5f);

@@ -240,7 +240,7 @@ public class InventoryWindowInBattle : MonoBase
                 currentHealth = gd.Health,
                 maxHealth = gd.MaxHealth
             });
-        if (gd.Health < 0)
+        if (gd.Health <= 0)
         {
             SendEvent("EndBattle", false);
         }
