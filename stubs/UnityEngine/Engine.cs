@@ -441,9 +441,6 @@ namespace UnityEngine
             }));
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string name) =>
-            timers.RemoveAll(t => ReferenceEquals(t.owner, owner) && t.name != null && (name == null || t.name == name));
-
         internal static void Schedule(Object owner, float delay, Action act) => timers.Add((owner, now + delay - 1e-6, null, act));
 
         static void RunTimers()

@@ -54,7 +54,6 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, "", message);
         public static void LogWarning(object message) => Write(LogType.Warning, "[Warning] ", message);
         public static void LogError(object message) => Write(LogType.Error, "[Error] ", message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         internal static void LogException(Exception e) => Write(LogType.Exception, "[Exception] ", e);
     }
 
@@ -89,12 +88,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) { prefs[key] = value; Store(); }
         public static void SetFloat(string key, float value) { prefs[key] = value; Store(); }
-        public static void SetString(string key, string value) { prefs[key] = value; Store(); }
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { prefs.Remove(key); Store(); }
         public static void Save() { }
         internal static void Clear() => cache = null;
     }
@@ -119,7 +115,6 @@ namespace UnityEngine
         internal static readonly HashSet<int> pendingMouse = new HashSet<int>(), mouseDown = new HashSet<int>(), mouseUp = new HashSet<int>(), released = new HashSet<int>();
 
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => mouseDown.Contains(button);
         public static bool GetMouseButton(int button) => mouseDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => mouseUp.Contains(button);

@@ -101,15 +101,13 @@ namespace UnityEngine.UI
         float m_Value;
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
-        public float maxValue { get; set; } = 1f;
 
         public virtual float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp(value, 0f, 1f);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
