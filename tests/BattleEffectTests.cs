@@ -144,7 +144,7 @@ public class BattleEffectTests : GameTest
         ["Miji38"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
         ["Miji39"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
         ["Miji3"] = (null, true, () => Stats(Foe.stats), "Poisoned5"),
-        ["Miji7"] = (() => { Data.ChangeHealth(-50); Mine(0).Value = 7; }, true, () => $"{Data.Health}", "45"),   // 50 + half of 10 blocked − 10
+        ["Miji7"] = (() => { Data.ChangeHealth(-50); Mine(0).Value = 10; }, true, () => $"{Data.Health}", "49"),  // 50 + half of 13 blocked − 7
         ["Miji8"] = (() => { Data.ChangeNeili(-10); Data.ChangeTili(-10); }, true, () => $"{Data.Neili} {Data.Tili}", "10 10"),
         ["Miji11"] = (null, true, () => Stats(Foe.stats), "Weak3"),
         ["Miji15"] = (() => Mine(0).Value = 7, true, () => $"{FoeLost}", "15"),

@@ -284,7 +284,7 @@ public class BattleSceneControl : MonoBase
             {
 
                 sharedInfo.enemyDmg = FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, player.Value);
-                 blockedDmg = (player.Value >= sharedInfo.enemyDmg.dmg) ? sharedInfo.enemyDmg.dmg : player.Value;
+                 blockedDmg = Mathf.Min(player.Value, FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, 0).dmg);
 
             }
 
@@ -300,7 +300,7 @@ public class BattleSceneControl : MonoBase
                 FunctionScript.DealtDmg(player.Value, gameData.Stats, activatedEnemy.stats, 0) :
                 new DmgStruct { dmg = 0 });
             sharedInfo.enemyDmg = FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, player.Value);
-            blockedDmg = (player.Value >= sharedInfo.enemyDmg.dmg) ? sharedInfo.enemyDmg.dmg : player.Value;
+            blockedDmg = Mathf.Min(player.Value, FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, 0).dmg);
         }
 
         else if (player.CardType == CardType.Attack && enemy.CardType == CardType.Defense)

@@ -38,12 +38,12 @@ public class CheatManagerInBattle : MonoBehaviour
     public void Add10TiliNeili()
     {
         GameData gd =  Singleton<GameManager>.Instance.GameData;
-        gd.ChangeNeili(10);
         gd.ChangeMaxNeili(10);
+        gd.ChangeNeili(10);
         EventManager.Instance.OnSendEvent("UseNeliInBattle", 0);
 
-        gd.ChangeTili(10);
         gd.ChangeMaxTili(10);
+        gd.ChangeTili(10);
         EventManager.Instance.OnSendEvent("UseTiliInBattle", 0);
     }
 
