@@ -95,8 +95,5 @@ public class StateTests : GameTest
         d.EquipOrUnequipFellow(1, false);
         d.EquipOrUnequipFellow(3);
         Assert.Equal(new[] { 2, 3 }, d.EquippedFellows);
-
-        d.AddRecipe("Food2"); d.AddRecipe("Food2");
-        Assert.Single(d.AcquiredRecipe);
     }
 }

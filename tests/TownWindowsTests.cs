@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -45,6 +46,24 @@ public class TownWindowsTests : TownTest
         Assert.Equal(0, Data.CurrentAction);
         Assert.Equal(maxTili, Data.MaxTili);
         Assert.Contains("行动力不足", Warning);
+        AssertNoExceptions();
+    }
+
+    [Fact]
+    public void EachActionPointSpentCountsThePlayersStatusesDown()
+    {
+        NewGameInTown();
+        Data.GetStat(StatType.Poisoned, 2);
+        Data.GetStat(StatType.Filled, 1);
+        OpenAtNpc(WindowType.武馆);
+
+        Click(W + "WuGuan/RightPanel/ButtonPack/FunctionBtn");
+        Run(2f);
+        Assert.Equal(98, Data.Health);
+        Assert.Equal("Poisoned=1", string.Join(" ", Data.Stats.stats.Select(p => p.Key + "=" + p.Value)));
+        Assert.Equal("98/100", Text("Canvas_Vary/TopMostProperties/Health/Value"));
+        var icons = Find<Transform>("Canvas_Vary/TopMostProperties/CharacterStatUI").GetComponentsInChildren<Text>().Select(t => t.text);
+        Assert.Equal(new[] { "1" }, icons);
         AssertNoExceptions();
     }
 

@@ -230,6 +230,7 @@ public class Win1Tests : GameTest
         Click(Bp(0));
         Click(CR + "ItemPack/CraftButton");
         Assert.Equal(1, Data.OwnedItems["Food10"]);
+        Assert.Equal(new[] { "Food10", "Food12" }, Data.AcquiredRecipe);
         Assert.False(Data.OwnedItems.ContainsKey("Food3") || Data.OwnedItems.ContainsKey("Food6"));
         AssertNoExceptions();
     }
@@ -259,6 +260,7 @@ public class Win1Tests : GameTest
         Pick("Food4"); Pick("Food6"); // 米饭 + 鸡蛋 = 桂花糕
         Click(CR + "ItemPack/CraftButton");
         Assert.Contains("Food10", Data.AcquiredRecipe);
+        Assert.Contains("<color=#1A9830ff>获得配方：桂花糕</color>", Find<Text>("WarningMsg/Box").text);
         Assert.Equal(1, Data.OwnedItems["Food10"]);
         Assert.Equal(new[] { "Food1", "Food4", "Food10" }, Data.OwnedFood.Select(p => p.Key).ToArray());
         AssertNoExceptions();

@@ -157,7 +157,17 @@ public class GameData
 
     public void ChangeMoney(int delta) => money = Mathf.Max(0, money + delta);
 
-    public void UseActionPoint() => currentAction--;
+    public void UseActionPoint()
+    {
+        currentAction--;
+        int healthBefore = health;
+        stats.OnTurnOver(delegate
+        {
+            StatUI.OnUpdateStat?.Invoke(stats, true);
+        });
+        if (health != healthBefore)
+            EventManager.Instance.OnSendEvent("OnUpdateHealth");
+    }
 
     public void NextDay()
     {
@@ -241,8 +251,10 @@ public class GameData
 
     public void AddRecipe(string id)
     {
-        if (!acquiredRecipe.Contains(id))
-            acquiredRecipe.Add(id);
+        if (acquiredRecipe.Contains(id))
+            return;
+        acquiredRecipe.Add(id);
+        WarningMsgManager.Instance.ShowMsg("获得配方：" + DataBaseAccess.AllItems[id].Name, WarningColor.Recipe);
     }
 
     #endregion
