@@ -196,6 +196,42 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void AfterTheBranchsPlotBattleTheNewFlowBeginsOnceAndTheJourneyGoesOn()
+    {
+        StartAt(FlowName.密林除害_武馆求援, 1, 3);
+        Open(WindowType.密林);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Battle" && GM.GameMode == GameMode.Battle, 10f));
+        EventManager.Instance.OnSendEvent("EndBattle", true);
+        Run(1f);
+        Find<EventTriggerScriptable>("Canvas/Summary/Reward/Box").OnPointerClick(null);
+        Run(1.5f);
+        Click("Canvas/Summary/Close");
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && Talking, 10f));
+        EndTalk();
+        Assert.Equal(FlowName.汉水行, Main.flowName);
+
+        int money = Data.Money;
+        for (int i = 0; i < DataBaseAccess.GetPlotTalk("启程汉水").dialogueText.Count; i++)
+        {
+            Run(1.5f);
+            Assert.True(Talking);
+            Engine.PressMouse(0);
+        }
+        Run(2f);
+        Assert.False(Talking);
+        Assert.Equal(money + 20, Data.Money);
+
+        Open(WindowType.驿站);
+        NPCFrame(1000).GetComponent<EventTriggerScriptable>().OnPointerClick(null);
+        Click("Canvas_Vary/Windows/YiZhan/RightPanel/ButtonContainer/Des1");
+        Click("Canvas_Vary/Windows/YiZhan/RightPanel/SetOutBtn");
+        Run(1f);
+        EndTalk();
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
+        AssertNoExceptions();
+    }
+
+    [Fact]
     public void SideFlowsRunToTheirEndAndAReadyFlowStartsOnTheThirdBoringDay()
     {
         PlayTheOpeningAndMeetGu();

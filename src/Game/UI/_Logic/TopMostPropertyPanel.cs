@@ -216,6 +216,8 @@ public class TopMostPropertyPanel : MonoBase
             {
                 if (!Singleton<GameManager>.Instance.isFirstTimeGame && Singleton<GameManager>.Instance.GameData.MainPlotProgress.currentSeg != 0)
                     return;
+                if (transform.parent.Find("PlotTalk").gameObject.activeSelf || BlackScreenCtrl.Instance.gameObject.activeSelf)
+                    return;
                 Singleton<GameManager>.Instance.isFirstTimeGame = false;
                 if (Singleton<GameManager>.Instance.tesingDB.isTesting)
                 {
