@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -26,7 +25,7 @@ public class FlowTests : GameTest
 
     static void ClickTrigger(string path)
     {
-        Find<EventTriggerScriptable>(path).OnPointerClick(new PointerEventData(null));
+        Find<EventTriggerScriptable>(path).OnPointerClick(null);
         Engine.Step();
     }
 

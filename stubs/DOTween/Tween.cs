@@ -17,19 +17,14 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease
-    {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart,
-        OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack, InBounce, OutBounce, InOutBounce,
-    }
+    public enum Ease { InCubic, InQuint, OutQuint, OutExpo, OutBack }
 
     public abstract class Tween
     {
         internal object target;
         internal float duration, elapsed;
         internal bool started, killed;
-        internal Ease ease = Ease.OutQuad;
+        internal Ease ease;
         internal Action startup;
         internal Action<float> apply;
         internal TweenCallback onUpdate, onComplete;

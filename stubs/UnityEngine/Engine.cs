@@ -49,7 +49,6 @@ namespace UnityEngine
             SceneManager.ClearHandlers();
             now = 0;
             frame = 0;
-            Time.deltaTime = 0f;
             QuitRequested = false;
         }
 
@@ -58,7 +57,6 @@ namespace UnityEngine
         public static void Step(float dt = 0.025f)
         {
             frame++;
-            Time.deltaTime = dt;
             now += dt;
             Input.BeginFrame();
             if (pendingScene != null) LoadPendingScene();
@@ -189,13 +187,6 @@ namespace UnityEngine
             pendingScene = name;
         }
 
-        internal static void RequestLoad(int buildIndex)
-        {
-            foreach (var s in scenes)
-                if (s.Value.index == buildIndex) { pendingScene = s.Key; return; }
-            Debug.LogError($"Scene with build index {buildIndex} couldn't be loaded because it has not been added to the build settings.");
-        }
-
         static void LoadPendingScene()
         {
             string name = pendingScene;
@@ -263,29 +254,21 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent, bool withParent)
         {
             if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is Material m) return new Material(m) { name = m.name + "(Clone)" };
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            if (original is GameObject || original is Component)
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
+            GameObject root = CloneTree(src, map);
+            root.name = src.name + "(Clone)";
+            foreach (var pair in map)
+                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
+            if (withParent && !(parent is null))
             {
-                GameObject src = original as GameObject ?? ((Component)original).gameObject;
-                GameObject root = CloneTree(src, map);
-                root.name = src.name + "(Clone)";
-                foreach (var pair in map)
-                    if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map, 0);
-                if (withParent && !(parent is null))
-                {
-                    root.transform.parentRef = parent;
-                    parent.children.Add(root.transform);
-                }
-                else root.transform.m_LocalPosition = src.transform.position;
-                RefreshTree(root);
-                return map[original];
+                root.transform.parentRef = parent;
+                parent.children.Add(root.transform);
             }
-            Object copy = original is Material m ? new Material(m)
-                : original is ScriptableObject ? ScriptableObject.CreateInstance(original.GetType())
-                : (Object)Activator.CreateInstance(original.GetType(), true);
-            if (!(original is Material)) CopyFields(original, copy, map, 0);
-            copy.name = original.name + "(Clone)";
-            return copy;
+            else root.transform.m_LocalPosition = src.transform.position;
+            RefreshTree(root);
+            return map[original];
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
@@ -317,8 +300,8 @@ namespace UnityEngine
         // the stand-ins' own fields are copied as they are, except UnityEvents (runtime listeners are not copied).
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
-            bool odin = src is SerializedMonoBehaviour || src is SerializedScriptableObject;
-            for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+            bool odin = src is SerializedMonoBehaviour;
+            for (Type t = src.GetType(); t != null && t != typeof(object) && t != typeof(Component); t = t.BaseType)
             {
                 bool stub = t.Assembly == typeof(Engine).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

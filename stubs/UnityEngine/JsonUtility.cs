@@ -153,10 +153,8 @@ namespace UnityEngine
         static object Key(string s, Type t) =>
             t == typeof(string) ? s : t.IsEnum ? Enum.Parse(t, s) : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 
-        // "ClassName", also Odin's "0|ClassName, Assembly-CSharp".
         static Type FindType(string name, Type declared)
         {
-            name = name.Substring(name.IndexOf('|') + 1).Split(',')[0].Trim();
             if (types.TryGetValue(name, out Type found)) return found;
             found = declared.Assembly.GetType(name);
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())

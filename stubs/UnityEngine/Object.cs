@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: the base of every engine object. A destroyed object compares equal to null
-// and converts to false, as in Unity. Instantiate clones GameObject trees (see Engine.Clone), Destroy is deferred to the
-// end of the frame. There is no native side: no instance IDs, no hide flags, no asset database.
+// and converts to false, as in Unity. Instantiate clones GameObject trees (see Engine.Clone) and Materials, Destroy is
+// deferred to the end of the frame. There is no native side: no instance IDs, no hide flags, no asset database.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

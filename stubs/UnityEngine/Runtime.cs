@@ -1,6 +1,7 @@
-// Stand-in for Unity's Time, Application, Debug, PlayerPrefs, Screen and Input: virtual time from the Engine's frame
-// loop, paths the host/test sets, log lines to the console, preferences kept in a file under persistentDataPath (read
-// again after Engine.Reset, as a new run of the game does), a fixed screen size, and input that Engine.PressKey/PressMouse queue for the next frame. No real window, device or clock.
+// Stand-in for Unity's Application, Debug, PlayerPrefs, Screen and Input: paths the host/test sets, log lines to the
+// console, preferences kept in a file under persistentDataPath (read again after Engine.Reset, as a new run of the game
+// does), a fixed screen size, and input that Engine.PressKey/PressMouse queue for the next frame. No real window, device
+// or clock.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -8,12 +9,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public static class Time
-    {
-        public static float deltaTime { get; internal set; }
-        public static float time => (float)Engine.now;
-    }
-
     public static class Application
     {
         static string s_DataPath, s_PersistentDataPath;
@@ -91,7 +86,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { prefs[key] = value; Store(); }
         public static void SetFloat(string key, float value) { prefs[key] = value; Store(); }
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void Save() { }
         internal static void Clear() => cache = null;
     }
 
@@ -150,9 +144,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        Return = 13, Space = 32, K = 107, P = 112, Q = 113,
     }
 }

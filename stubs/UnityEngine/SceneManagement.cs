@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
@@ -25,7 +25,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => Engine.activeScene;
         public static void LoadScene(string sceneName) => Engine.RequestLoad(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => Engine.RequestLoad(sceneBuildIndex);
 
         internal static void RaiseLoaded(Scene scene, LoadSceneMode mode) => sceneLoaded?.Invoke(scene, mode);
         internal static void ClearHandlers() => sceneLoaded = null;
