@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -26,25 +25,60 @@ public static class DataBaseAccess
         string head = GameManager.Instance.dataPathHead;
 
         ItemFormat items = Read<ItemFormat>(head + "Items.json");
-        AllFood = items.foods.ToDictionary(x => x.ID);
-        AllMedis = items.medicines.ToDictionary(x => x.ID);
-        AllMiji = Read<CardFormat>(head + "Miji.json").cards.ToDictionary(x => x.ID);
-
-        AllItems = new Dictionary<string, ItemBase>();
-        foreach (ItemBase item in AllFood.Values.Concat<ItemBase>(AllMedis.Values).Concat(AllMiji.Values).Concat(items.specials))
+        AllFood = new Dictionary<string, SupplyInfo>();
+        foreach (SupplyInfo food in items.foods)
         {
-            AllItems.Add(item.ID, item);
+            AllFood.Add(food.ID, food);
+        }
+        AllMedis = new Dictionary<string, SupplyInfo>();
+        foreach (SupplyInfo medicine in items.medicines)
+        {
+            AllMedis.Add(medicine.ID, medicine);
+        }
+        AllMiji = new Dictionary<string, CardInfo>();
+        foreach (CardInfo card in Read<CardFormat>(head + "Miji.json").cards)
+        {
+            AllMiji.Add(card.ID, card);
         }
 
-        AllFellows = Read<FellowFormat>(head + "Fellows.json").fellows.ToDictionary(x => x.npcID);
-        fellowSkills = AllFellows.ToDictionary(x => x.Key, x => string.IsNullOrEmpty(x.Value.skillClass)
-            ? new FellowSkillBase()
-            : (FellowSkillBase)Activator.CreateInstance(Type.GetType(x.Value.skillClass)));
+        AllItems = new Dictionary<string, ItemBase>();
+        foreach (IEnumerable<ItemBase> part in new IEnumerable<ItemBase>[] { AllFood.Values, AllMedis.Values, AllMiji.Values, items.specials })
+        {
+            foreach (ItemBase item in part)
+            {
+                AllItems.Add(item.ID, item);
+            }
+        }
 
-        allPlotTalks = Read<DialogEvent>(head + "PlotTalk.json").dialogE.ToDictionary(x => x.talkName);
+        AllFellows = new Dictionary<int, FellowInfo>();
+        foreach (FellowInfo fellow in Read<FellowFormat>(head + "Fellows.json").fellows)
+        {
+            AllFellows.Add(fellow.npcID, fellow);
+        }
+        fellowSkills = new Dictionary<int, FellowSkillBase>();
+        foreach (KeyValuePair<int, FellowInfo> pair in AllFellows)
+        {
+            fellowSkills.Add(pair.Key, string.IsNullOrEmpty(pair.Value.skillClass)
+                ? new FellowSkillBase()
+                : (FellowSkillBase)Activator.CreateInstance(Type.GetType(pair.Value.skillClass)));
+        }
 
-        AllMijiEffect = CreateAll<MijiEffect>().ToDictionary(x => x.GetType().Name);
-        AllSupplySkill = CreateAll<SupplySkill>().ToDictionary(x => x.ItemID);
+        allPlotTalks = new Dictionary<string, Dialogue>();
+        foreach (Dialogue dialogue in Read<DialogEvent>(head + "PlotTalk.json").dialogE)
+        {
+            allPlotTalks.Add(dialogue.talkName, dialogue);
+        }
+
+        AllMijiEffect = new Dictionary<string, MijiEffect>();
+        foreach (MijiEffect effect in CreateAll<MijiEffect>())
+        {
+            AllMijiEffect.Add(effect.GetType().Name, effect);
+        }
+        AllSupplySkill = new Dictionary<string, SupplySkill>();
+        foreach (SupplySkill skill in CreateAll<SupplySkill>())
+        {
+            AllSupplySkill.Add(skill.ItemID, skill);
+        }
     }
 
     public static CardInfo GetCard(string id)
@@ -75,8 +109,12 @@ public static class DataBaseAccess
     /// </summary>
     private static IEnumerable<T> CreateAll<T>()
     {
-        return typeof(T).Assembly.GetTypes()
-            .Where(t => t.IsSubclassOf(typeof(T)) && !t.IsAbstract)
-            .Select(t => (T)Activator.CreateInstance(t));
+        foreach (Type t in typeof(T).Assembly.GetTypes())
+        {
+            if (t.IsSubclassOf(typeof(T)) && !t.IsAbstract)
+            {
+                yield return (T)Activator.CreateInstance(t);
+            }
+        }
     }
 }
