@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 
 public class SaveLoadManager
@@ -67,6 +66,13 @@ public class SaveLoadManager
 
     public bool IsAnySavedData()
     {
-        return Enumerable.Range(0, slotCount).Any(i => File.Exists(GetPath(i)));
+        for (int i = 0; i < slotCount; i++)
+        {
+            if (File.Exists(GetPath(i)))
+            {
+                return true;
+            }
+        }
+        return false;
     }
 }
