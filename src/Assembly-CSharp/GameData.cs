@@ -8,7 +8,14 @@ public class GameData
 {
     #region Field
 
-    [SerializeField] private int health, maxHealth, hunger, maxHunger, neili, maxNeili, tili, maxTili;
+    [SerializeField] private int health;
+    [SerializeField] private int maxHealth;
+    [SerializeField] private int hunger;
+    [SerializeField] private int maxHunger;
+    [SerializeField] private int neili;
+    [SerializeField] private int maxNeili;
+    [SerializeField] private int tili;
+    [SerializeField] private int maxTili;
     [SerializeField] private int money;
     [SerializeField] private int currentAction;
     [SerializeField] private int maxAction = 3;
@@ -25,7 +32,8 @@ public class GameData
 
     [SerializeField] private List<int> inTeamFellows = new List<int>();
     [SerializeField] private List<int> equippedFellows = new List<int>();
-    [SerializeField] private bool firstTimeGetFellow, firstTimeBattle;
+    [SerializeField] private bool firstTimeGetFellow;
+    [SerializeField] private bool firstTimeBattle;
 
     [SerializeField] private FlowProgress mainPlotProgress;
     [SerializeField] private List<FlowProgress> sidePlotProgress = new List<FlowProgress>();
@@ -126,10 +134,25 @@ public class GameData
 
     #region Attributes
 
-    public void ChangeHealth(int delta) => health = Mathf.Clamp(health + delta, 0, maxHealth);
-    public void ChangeHunger(int delta) => hunger = Mathf.Clamp(hunger + delta, 0, maxHunger);
-    public void ChangeNeili(int delta) => neili = Mathf.Clamp(neili + delta, 0, maxNeili);
-    public void ChangeTili(int delta) => tili = Mathf.Clamp(tili + delta, 0, maxTili);
+    public void ChangeHealth(int delta)
+    {
+        health = Mathf.Clamp(health + delta, 0, maxHealth);
+    }
+
+    public void ChangeHunger(int delta)
+    {
+        hunger = Mathf.Clamp(hunger + delta, 0, maxHunger);
+    }
+
+    public void ChangeNeili(int delta)
+    {
+        neili = Mathf.Clamp(neili + delta, 0, maxNeili);
+    }
+
+    public void ChangeTili(int delta)
+    {
+        tili = Mathf.Clamp(tili + delta, 0, maxTili);
+    }
 
     public void ChangeMaxHealth(int delta)
     {
@@ -155,7 +178,10 @@ public class GameData
         ChangeTili(0);
     }
 
-    public void ChangeMoney(int delta) => money = Mathf.Max(0, money + delta);
+    public void ChangeMoney(int delta)
+    {
+        money = Mathf.Max(0, money + delta);
+    }
 
     public void UseActionPoint()
     {
@@ -179,7 +205,10 @@ public class GameData
 
     #region Map
 
-    public void ChangeCurrentMap(Map map) => currentMap = map;
+    public void ChangeCurrentMap(Map map)
+    {
+        currentMap = map;
+    }
 
     public void UnlockMap(Map map)
     {
@@ -299,14 +328,20 @@ public class GameData
 
     #region Plot
 
-    public void FinishPlot(FlowName flowName) => sidePlotProgress.RemoveAll(x => x.flowName == flowName);
+    public void FinishPlot(FlowName flowName)
+    {
+        sidePlotProgress.RemoveAll(x => x.flowName == flowName);
+    }
 
     public void PartFinished_SeriesPlot(FlowProgress progress)
     {
         Debug.Log($"<color=blue>支线进行中</color>{progress.flowName} ---- 节点{progress.currentSeg}");
     }
 
-    public FlowProgress PickProgressFromSide(FlowName flowName) => sidePlotProgress.Find(x => x.flowName == flowName);
+    public FlowProgress PickProgressFromSide(FlowName flowName)
+    {
+        return sidePlotProgress.Find(x => x.flowName == flowName);
+    }
 
     #endregion
 }
