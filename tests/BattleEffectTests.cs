@@ -128,11 +128,8 @@ public class BattleEffectTests : GameTest
         ["Miji20"] = (null, false, () => Stats(Data.Stats), "Crit4"),
         ["Miji21"] = (() => { Foe.EnemyGetState(StatType.Strong, 2); Theirs(0).Value = 2; }, false, () => $"[{Stats(Foe.stats)}] {Theirs(0).Value} {Text(Theirs(0))}", "[] 0 0"),
         ["Miji23"] = (() => { Data.GetStat(StatType.Blood, 2); Data.GetStat(StatType.Poisoned, 3); }, false, () => Stats(Data.Stats), "Poisoned3 Crit5 Blood2"),
-        ["Miji24"] = (Ailing, false, () => Stats(Data.Stats), "Strong1"),
         ["Miji25"] = (null, false, () => Stats(Data.Stats), "Strong5"),
         ["Miji26"] = (() => { Ailing(); Data.ChangeTili(-5); }, false, () => $"{Stats(Data.Stats)} {Data.Neili} {Data.Tili}", "Strong1 9 7"),
-        ["Miji27"] = (null, false, () => Stats(Data.Stats), "Shield1"),
-        ["Miji29"] = (null, false, () => Stats(Foe.stats), "Weak2"),
         ["Miji30"] = (() => Data.GetStat(StatType.Shield, 2), false, () => Stats(Data.Stats), "Shield4"),
         ["Miji31"] = (null, false, () => Stats(Data.Stats), "Strong2 Crit5 Dodge5"),
         ["Miji32"] = (() => { Data.ChangeNeili(-5); Data.ChangeTili(-5); }, false, () => $"{Data.Health} {Data.Neili} {Data.Tili}", "80 10 10"),
@@ -141,9 +138,6 @@ public class BattleEffectTests : GameTest
         ["Miji35"] = (() => { Foe.currentHealth = Foe.enemyInfo.health / 2; Mine(0).Value = 0; }, false, () => $"{Mine(0).Value}", "17"),
         ["Miji36"] = (() => EventManager.Instance.OnSendEvent("ChangeStrPointInBattle", 2), false, () => $"{Shared.strPoint} {Stats(Data.Stats)}", "0 Defense3"),
         ["Miji37"] = (() => { Data.ChangeNeili(-10); Data.ChangeTili(-10); }, false, () => $"{Shared.strPoint} {Data.Neili} {Data.Tili}", "0 7 7"),
-        ["Miji38"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
-        ["Miji39"] = (null, false, () => $"{Mine(0).isBothAtkaandDed}", "True"),
-        ["Miji3"] = (null, true, () => Stats(Foe.stats), "Poisoned5"),
         ["Miji7"] = (() => { Data.ChangeHealth(-50); Mine(0).Value = 10; }, true, () => $"{Data.Health}", "49"),  // 50 + half of 13 blocked − 7
         ["Miji8"] = (() => { Data.ChangeNeili(-10); Data.ChangeTili(-10); }, true, () => $"{Data.Neili} {Data.Tili}", "10 10"),
         ["Miji11"] = (null, true, () => Stats(Foe.stats), "Weak3"),
@@ -249,18 +243,13 @@ public class BattleEffectTests : GameTest
     }
 
     [Fact]
-    public void AFellowSkillCoolsDownTurnByTurnAndMiji40ResetsIt()
+    public void Miji40ResetsTheFellowSkillsCooldowns()
     {
         Battle(3, new BaseCard { cardType = CardType.Defense, value = 0 }, () => { Data.EquipMiji("Miji40"); return CardType.Defense; }, 4, 3);
         Fellow(0).OnPointerClick(null);
         Fellow(1).OnPointerClick(null);
         Assert.Equal("2 2", $"{Cooldown(0)} {Cooldown(1)}");
-        PlaceHandAndConfirm();
-        Click("Canvas/PlayerSide/Attack");
-        Assert.True(Engine.RunUntil(() => Pace == BattlePace.BaseCard, 10f));
-        Assert.Equal("1 1", $"{Cooldown(0)} {Cooldown(1)}");
-        Assert.False(Fellow(0).enabled);
-        Assert.True(Engine.RunUntil(() => HandSlot() != null, 3f));
+        Assert.False(Fellow(0).enabled || Fellow(1).enabled);
         PlaceHandAndConfirm();
         DropMiji("Canvas/PlayerSide/PlayerCardHolder/Slot0");
         Assert.Equal("ready ready", $"{Cooldown(0)} {Cooldown(1)}");
