@@ -164,7 +164,7 @@ public class StoryTests : GameTest
     }
 
     [Fact]
-    public void TheMainStoryChangesToHanShuiAndItsEndingReturnsToTheStartScene()
+    public void TheMainStoryChangesToHanShuiAfterAPlainTalkAndOpensTheWayBehindTheBlackPanel()
     {
         StartAt(FlowName.密林除害_径直进山, 1, 3);
         EndTalk();
@@ -176,27 +176,11 @@ public class StoryTests : GameTest
         Assert.False(Active("Canvas_Vary/BlackPanel"));
         Assert.Contains(Map.汉水, Data.UnlockedMap);
         Assert.Equal(1, Data.OwnedItems["Spe3"]);
-
-        Open(WindowType.驿站);
-        NPCFrame(1000).GetComponent<EventTriggerScriptable>().OnPointerClick(null);
-        Click("Canvas_Vary/Windows/YiZhan/RightPanel/ButtonContainer/Des1");
-        Click("Canvas_Vary/Windows/YiZhan/RightPanel/SetOutBtn");
-        Run(1f);
-        EndTalk();
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
-        Assert.False(Data.OwnedItems.ContainsKey("Spe3"));
-        Run(2f);
-
-        Open(WindowType.八方酒馆);
-        Assert.Equal(GameMode.Over, GM.GameMode);
-        Run(1f);
-        Assert.Equal("未完待续", Find<Text>("Canvas_Vary/BlackPanel/Text").text);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Start", 10f));
         AssertNoExceptions();
     }
 
     [Fact]
-    public void AfterTheBranchsPlotBattleTheNewFlowBeginsOnceAndTheJourneyGoesOn()
+    public void AfterTheBranchsPlotBattleTheNewFlowBeginsOnceTheJourneyGoesOnAndItsEndingReturnsToTheStartScene()
     {
         StartAt(FlowName.密林除害_武馆求援, 1, 3);
         Open(WindowType.密林);
@@ -228,6 +212,14 @@ public class StoryTests : GameTest
         Run(1f);
         EndTalk();
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
+        Assert.False(Data.OwnedItems.ContainsKey("Spe3"));
+        Run(2f);
+
+        Open(WindowType.八方酒馆);
+        Assert.Equal(GameMode.Over, GM.GameMode);
+        Run(1f);
+        Assert.Equal("未完待续", Find<Text>("Canvas_Vary/BlackPanel/Text").text);
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Start", 10f));
         AssertNoExceptions();
     }
 
