@@ -210,8 +210,10 @@ public class StoryTests : GameTest
         Click("Canvas_Vary/Windows/YiZhan/RightPanel/ButtonContainer/Des1");
         Click("Canvas_Vary/Windows/YiZhan/RightPanel/SetOutBtn");
         Run(1f);
+        Assert.Equal("Main", SceneManager.GetActiveScene().name);
         EndTalk();
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
+        Assert.Equal((2, 4), (Main.currentSeg, Data.CurrentDay));
         Assert.False(Data.OwnedItems.ContainsKey("Spe3"));
         Run(2f);
 

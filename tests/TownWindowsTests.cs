@@ -206,25 +206,4 @@ public class TownWindowsTests : TownTest
         Assert.Equal("2", Text("Canvas_Vary/TopMostProperties/Time/Value"));
         AssertNoExceptions();
     }
-
-    [Fact]
-    public void TheCrossingTalkOfTheStoryPlaysBeforeTheJourney()
-    {
-        NewGameInTown();
-        Data.MainPlotProgress = new FlowProgress(FlowName.汉水行, 1, 1);
-        Data.GetItem("Spe3");
-        Data.UnlockMap(Map.汉水);
-        OpenAtNpc(WindowType.驿站);
-        Click(W + "YiZhan/RightPanel/ButtonContainer/Des1");
-        Click(W + "YiZhan/RightPanel/SetOutBtn");
-
-        Assert.True(Engine.RunUntil(() => Find<Transform>("Canvas_Vary/PlotTalk").gameObject.activeSelf, 2f));
-        Assert.Equal("Main", SceneManager.GetActiveScene().name);
-        Engine.PressKey(KeyCode.P);
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main2" && GM.GameMode == GameMode.Normal, 10f));
-        Assert.Equal(2, Data.MainPlotProgress.currentSeg);
-        Assert.False(Data.OwnedItems.ContainsKey("Spe3"));
-        Assert.Equal(2, Data.CurrentDay);
-        AssertNoExceptions();
-    }
 }
