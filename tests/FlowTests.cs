@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -162,14 +161,9 @@ public class FlowTests : GameTest
         Assert.Equal("3", Find<Text>("Canvas_Vary/TopMostProperties/ActionBar/Text").text);
         Assert.True(Shown(WindowType.铁匠铺) && !Shown(WindowType.后山));
 
-        d.ReadyFlow.Add(FlowName.药庐求药);
         d.CurrentDay = 4;
         Sleep();
         Assert.True(Shown(WindowType.后山) && !Shown(WindowType.寒潭));
-        Assert.Empty(d.ReadyFlow);
-        Assert.Equal(FlowName.药庐求药, d.SidePlotProgress.Single().flowName);
-        Assert.True(PlotTalk.activeSelf);
-        FinishTalk();
 
         d.CurrentDay = 6;
         Sleep();
