@@ -4,23 +4,10 @@ using UnityEngine.UI;
 using Xunit;
 
 // The game's flow around a run: saving and loading (in the game and from the menu), settings, sleeping to the next day.
-public class FlowTests : GameTest
+public class FlowTests : TownTest
 {
     const string Sys = "Canvas_Vary/Windows/System/Main/";
     const string MenuSlots = "Canvas/SystemPack_StartMenu/Main/MainBg/SavePack/Slot";
-
-    static GameObject PlotTalk => Find<Transform>("Canvas_Vary/PlotTalk").gameObject;
-
-    // Skips the running plot talk with P, as the player may, until its panel has closed.
-    static void FinishTalk()
-    {
-        Assert.True(Engine.RunUntil(() =>
-        {
-            if (PlotTalk.activeSelf) Engine.PressKey(KeyCode.P);
-            return !PlotTalk.activeSelf;
-        }, 10f));
-        Run(0.5f);
-    }
 
     static void ClickTrigger(string path)
     {
@@ -53,8 +40,7 @@ public class FlowTests : GameTest
     [Fact]
     public void ASaveFromTheSystemWindowIsContinuedFromTheMenuOfTheNextRun()
     {
-        StartNewGame();
-        FinishTalk();
+        NewGameInTown();
         Data.ChangeHealth(-20);
         Data.GetItem("Miji5");
         Data.LearnMiji("Miji6");
@@ -92,15 +78,12 @@ public class FlowTests : GameTest
     [Fact]
     public void TheLoadTabReadsASlotBackAndTheWindowShowsTheLatestSaves()
     {
-        StartNewGame();
-        FinishTalk();
+        NewGameInTown();
         OpenSystemTab(0);
         ClickTrigger(Sys + "MainBg/SavePack/Slot1");
         Click("Canvas_Vary/Windows/System/Close");
         Data.ChangeMoney(-100);
-        Click("Canvas_Static/BaseScene/睡觉");
-        Click("ConfirmPanel/Confirm");
-        Run(2f);
+        Sleep();
 
         OpenSystemTab(0);
         Assert.Contains("第2天", SlotText(Sys + "MainBg/SavePack/Slot", 0));
@@ -127,21 +110,12 @@ public class FlowTests : GameTest
         AssertNoExceptions();
     }
 
-    static void Sleep(bool confirm = true)
-    {
-        Click("Canvas_Static/BaseScene/睡觉");
-        Assert.Equal(confirm, ConfirmWarningPanel.Instance.gameObject.activeSelf);
-        if (confirm) Click("ConfirmPanel/Confirm");
-        Run(2f);
-    }
-
     static bool Shown(WindowType t) => Find<Transform>("Canvas_Static/BaseScene/" + t).gameObject.activeSelf;
 
     [Fact]
     public void SleepingGoesToTheNextDay()
     {
-        StartNewGame();
-        FinishTalk();
+        NewGameInTown();
         var d = Data;
         d.ChangeTili(-5); d.ChangeNeili(-5); d.ChangeHealth(-50);
         GM.tempDataBlock.IsMetEnemy = true;
@@ -174,8 +148,7 @@ public class FlowTests : GameTest
     [Fact]
     public void ANewGameAfterALostPlotBattleStartsClean()
     {
-        StartNewGame();
-        FinishTalk();
+        NewGameInTown();
         var fight = new FlowProgress(FlowName.密林除害_径直进山, 0, 1);
         StoryFlowSystem.Instance.AllMainStories[fight.flowName].nodes[0].RunNode(fight, () => fight.currentSeg++);
         BootToMenu();

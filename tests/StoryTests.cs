@@ -5,11 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 
 // The shipped story 风起安永镇 → 密林除害 → 汉水行, its plot talks, side flows and plot NPCs, played from the Start scene.
-public class StoryTests : GameTest
+public class StoryTests : TownTest
 {
     const string PT = "Canvas_Vary/PlotTalk", LN = "Canvas_Vary/LocationNPC";
 
-    static bool Talking => GameObject.Find("Canvas_Vary") != null && Find<Transform>(PT).gameObject.activeSelf;
+    static bool Talking => GameObject.Find("Canvas_Vary") != null && PlotTalk.activeSelf;
     static bool Active(string path) => Find<Transform>(path).gameObject.activeSelf;
     static Text Line => Find<Text>(PT + "/TalkPanelPack/TalkBox/TalkMask/ContentText");
     static string Toasts => WarningMsgManager.Instance.ShowBox.text;
@@ -29,15 +29,6 @@ public class StoryTests : GameTest
     // P skips the talk on screen; 0.5 s later it has closed and run its finish action.
     static void EndTalk() { Assert.True(Talking); Engine.PressKey(KeyCode.P); Run(0.6f); }
 
-    static void Open(WindowType t) { Click("Canvas_Static/BaseScene/" + t); Run(1f); }
-
-    static void Sleep()
-    {
-        Click("Canvas_Static/BaseScene/睡觉");
-        if (Active("ConfirmPanel")) Click("ConfirmPanel/Confirm");
-        Run(1.5f);
-    }
-
     static Transform NPCFrame(int npc) => Enumerable.Range(0, 3).Select(i => Find<Transform>(LN + "/LeftPack/NPCs/N" + i))
         .FirstOrDefault(f => f.gameObject.activeSelf && f.Find("CharName").GetComponent<Text>().text == ((CharName)npc).ToString());
 
@@ -50,8 +41,7 @@ public class StoryTests : GameTest
 
     void PlayTheOpeningAndMeetGu()
     {
-        StartNewGame();
-        EndTalk();
+        NewGameInTown();
         Open(WindowType.八方酒馆);
         ChatWith(1);
         EndTalk();
@@ -93,8 +83,7 @@ public class StoryTests : GameTest
     [Fact]
     public void StoryNodesRunWhenTheirConditionsHoldAndGrantTheirResults()
     {
-        StartNewGame();
-        EndTalk();
+        NewGameInTown();
         Assert.Equal(130, Data.Money);
         Assert.Equal(2, Data.OwnedItems["Food1"]);
         Assert.Contains("获得银两30", Toasts);
@@ -257,8 +246,7 @@ public class StoryTests : GameTest
     [Fact]
     public void APlotNPCsTaskRunsFromChatAndTheWindowsComeBack()
     {
-        StartNewGame();
-        EndTalk();
+        NewGameInTown();
         Open(WindowType.八方酒馆);
         var gu = NPCFrame(1);
         Assert.NotNull(gu);
@@ -282,8 +270,7 @@ public class StoryTests : GameTest
     [Fact]
     public void ATriggerConditionChecksTheDayTheIntervalTheNPCTheLocationAndTheItems()
     {
-        StartNewGame();
-        EndTalk();
+        NewGameInTown();
         var nodes = StoryFlowSystem.Instance.AllMainStories[FlowName.风起安永镇].nodes;
         Assert.False(nodes[2].meetTriggerCondition(0));
         Data.CurrentDay = 2;

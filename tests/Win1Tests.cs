@@ -4,28 +4,17 @@ using UnityEngine.UI;
 using Xunit;
 
 // Locations, sub-locations, shops, sellers, the inventory, crafting and the top bar, clicked through as a player does.
-public class Win1Tests : GameTest
+public class Win1Tests : TownTest
 {
-    const string W = "Canvas_Vary/Windows/", LN = "Canvas_Vary/LocationNPC/", TM = "Canvas_Vary/TopMostProperties/";
-
-    // A new game with the opening talk skipped (P); it leaves 顾三刀 in the bar, 30 money and two 干粮.
-    void NewGame()
-    {
-        StartNewGame();
-        for (int i = 0; i < 20 && Active("Canvas_Vary/PlotTalk"); i++) { Engine.PressKey(KeyCode.P); Run(0.5f); }
-        Assert.False(Active("Canvas_Vary/PlotTalk"));
-        Run(1f);
-    }
+    const string LN = "Canvas_Vary/LocationNPC/", TM = "Canvas_Vary/TopMostProperties/";
 
     static bool Active(string path) => Find<Transform>(path).gameObject.activeInHierarchy;
-    static string Txt(string path) => Find<Text>(path).text;
     static void Tap(string path) => Tap(Find<Transform>(path));
     static void Tap(Transform t) { t.GetComponent<EventTriggerScriptable>().OnPointerClick(null); Engine.Step(); }
     static void Send(string code, object args) { EventManager.Instance.OnSendEvent(code, args); Run(1f); }
-    static void Open(WindowType t) { Click("Canvas_Static/BaseScene/" + t); Run(1f); }
     static Transform Slot(string list, int i) => Find<Transform>(list).GetChild(i);
     static void TapSlot(string list, int i) => Tap(Slot(list, i).Find("ItemFrame"));
-    static string[] NPCs() => Enumerable.Range(0, 3).Where(i => Active(LN + "LeftPack/NPCs/N" + i)).Select(i => Txt(LN + "LeftPack/NPCs/N" + i + "/CharName")).ToArray();
+    static string[] NPCs() => Enumerable.Range(0, 3).Where(i => Active(LN + "LeftPack/NPCs/N" + i)).Select(i => Text(LN + "LeftPack/NPCs/N" + i + "/CharName")).ToArray();
     static string NPCName(WindowType t) => GM.nPCsManager.intrinsicNpcs[t].Name;
 
     // Opens a location, picks its own NPC and presses the function button.
@@ -39,12 +28,12 @@ public class Win1Tests : GameTest
     [Fact]
     public void ALocationShowsItsDescriptionAndItsNPCs()
     {
-        NewGame();
+        NewGameInTown();
         Open(WindowType.八方酒馆);
 
         Assert.True(Active(W + "Bar") && Active(LN + "LeftPack"));
-        Assert.Equal("八方酒馆", Txt(LN + "Title"));
-        Assert.Equal("des of 八方酒馆", Txt(LN + "RightPack/LocationDesPack/Des"));
+        Assert.Equal("八方酒馆", Text(LN + "Title"));
+        Assert.Equal("des of 八方酒馆", Text(LN + "RightPack/LocationDesPack/Des"));
         Assert.Equal(new[] { NPCName(WindowType.八方酒馆), GM.nPCsManager.npcDic[1].Name }, NPCs());
         Click(W + "Bar/Close"); Run(1f);
         Assert.False(Active("Canvas_Vary/LocationNPC"));
@@ -52,7 +41,7 @@ public class Win1Tests : GameTest
         // a place with no plot NPC adds its hint
         Send("UnLockButton", WindowType.渡口);
         Open(WindowType.渡口);
-        Assert.Equal("des of 渡口\n<color=yellow>(hint)</color>", Txt(LN + "RightPack/LocationDesPack/Des"));
+        Assert.Equal("des of 渡口\n<color=yellow>(hint)</color>", Text(LN + "RightPack/LocationDesPack/Des"));
         Assert.Equal(new[] { NPCName(WindowType.渡口) }, NPCs());
         AssertNoExceptions();
     }
@@ -60,26 +49,26 @@ public class Win1Tests : GameTest
     [Fact]
     public void ASubLocationHubLeadsToItsUnlockedSubLocations()
     {
-        NewGame();
+        NewGameInTown();
         Scenes.BuildHub();
         string btns = W + "Hub/RightPanel/ButtonContainer/", des = LN + "RightPack/LocationDesPack/Des";
         Send("OnClickOpenWindow", WindowType.八岭山);
 
-        Assert.Equal("八岭山", Txt(LN + "Title"));
-        Assert.Equal("des of 八岭山", Txt(des));
-        Assert.Equal(new[] { "密林深处", "后山小径" }, new[] { Txt(btns + "B0/LocationName"), Txt(btns + "B1/LocationName") });
+        Assert.Equal("八岭山", Text(LN + "Title"));
+        Assert.Equal("des of 八岭山", Text(des));
+        Assert.Equal(new[] { "密林深处", "后山小径" }, new[] { Text(btns + "B0/LocationName"), Text(btns + "B1/LocationName") });
         Assert.True(Find<Button>(btns + "B0").interactable);
         Assert.False(Find<Button>(btns + "B1").interactable);
         Assert.False(Active(btns + "B2"));
 
         Click(btns + "B0");
-        Assert.Equal("密林深处", Txt(LN + "Title"));
+        Assert.Equal("密林深处", Text(LN + "Title"));
         Assert.Equal(new[] { NPCName(WindowType.密林) }, NPCs());
         Tap(LN + "LeftPack/NPCs/N0");
         Assert.False(Active(W + "Hub/RightPanel"));
         Click(LN + "RightPack/ButtonPack/FunctionBtn");
         Assert.True(Active(W + "Hub/RightPanel"));
-        Assert.Equal("des of 密林深处\n<color=yellow>(hint)</color>", Txt(des));
+        Assert.Equal("des of 密林深处\n<color=yellow>(hint)</color>", Text(des));
 
         Send("UnLockButton", WindowType.后山);
         Click(W + "Hub/Close"); Run(1f);
@@ -101,7 +90,7 @@ public class Win1Tests : GameTest
 
         int money = Data.Money;
         TapSlot(W + shop + "/FullPack/ItemPack", 0);
-        Assert.Equal(goods[0].description, Txt(W + shop + "/FullPack/DesPack/Text"));
+        Assert.Equal(goods[0].description, Text(W + shop + "/FullPack/DesPack/Text"));
         Click(W + shop + "/FullPack/BuyButton");
         Assert.Equal(money - goods[0].price, Data.Money);
         Assert.True(Data.OwnedItems.ContainsKey(goods[0].ID));
@@ -112,7 +101,7 @@ public class Win1Tests : GameTest
     [Fact]
     public void TheMarketTheBarAndTheDoctorSellFiveGoodsADay()
     {
-        NewGame();
+        NewGameInTown();
         Data.ChangeMoney(500);
         var market = Buy("Market", WindowType.集市, s => s.type == ItemType.Food && s.itemLevel == ItemLevel.Trivial);
         Buy("Bar", WindowType.八方酒馆, s => s.type == ItemType.Food && (s.itemLevel == ItemLevel.green || s.itemLevel == ItemLevel.blue));
@@ -139,13 +128,13 @@ public class Win1Tests : GameTest
         UseFunction(shopType);
         Click(W + shop + "/FullPack/SellButton"); Run(1f);
         Assert.False(Active(W + shop));
-        Assert.Equal(title, Txt(W + "Seller/Title"));
+        Assert.Equal(title, Text(W + "Seller/Title"));
         Assert.Equal(DataBaseAccess.AllItems[id].Name, Slot(W + "Seller/ItemPack", 0).Find("ItemName").GetComponent<Text>().text);
         Assert.Equal("", Slot(W + "Seller/ItemPack", 1).Find("ItemName").GetComponent<Text>().text);
 
         int money = Data.Money, price = ((SupplyInfo)DataBaseAccess.AllItems[id]).price / 2, n = Data.OwnedItems[id];
         TapSlot(W + "Seller/ItemPack", 0);
-        Assert.Equal("售价:" + price, Txt(W + "Seller/ItemDes/Value"));
+        Assert.Equal("售价:" + price, Text(W + "Seller/ItemDes/Value"));
         Click(W + "Seller/SellItemBtn");
         Assert.Equal(money + price, Data.Money);
         Assert.Equal(n - 1, Data.OwnedItems.TryGetValue(id, out int left) ? left : 0);
@@ -155,7 +144,7 @@ public class Win1Tests : GameTest
     [Fact]
     public void FoodAndMedicineSellForHalfTheirPrice()
     {
-        NewGame();
+        NewGameInTown();
         Data.GetItem("Medi3");
         Sell(WindowType.八方酒馆, "Bar", "食品收购商", "Food1");
         Sell(WindowType.药庐, "Doctor", "药品收购商", "Medi3");
@@ -175,7 +164,7 @@ public class Win1Tests : GameTest
     [Fact]
     public void TheInventoryUsesSuppliesMijisAndSpecialItems()
     {
-        NewGame();
+        NewGameInTown();
         Data.ChangeHealth(-80); Data.ChangeHunger(-60);
         foreach (var id in new[] { "Medi17", "Food7", "Miji2", "Spe1", "Spe2", "Spe3" }) Data.GetItem(id);
         Open(WindowType.物品);
@@ -203,7 +192,7 @@ public class Win1Tests : GameTest
         UseInInventory(3, 0); // 旧包袱 (used up): lvl + 2 rolls, each a recipe or an item
         Assert.True(Data.OwnedItems.Values.Sum() + Data.AcquiredRecipe.Count > before);
         TapSlot(W + "Inventory/BgImage/ItemPack", 0);
-        Assert.Equal("渡船文书", Txt(W + "Inventory/BgImage/ItemDes/Title"));
+        Assert.Equal("渡船文书", Text(W + "Inventory/BgImage/ItemDes/Title"));
         Assert.False(Find<Button>(W + "Inventory/BgImage/UseItem").interactable);
         AssertNoExceptions();
     }
@@ -213,7 +202,7 @@ public class Win1Tests : GameTest
     [Fact]
     public void ABlueprintCraftsWhenAllItsMaterialsAreOwned()
     {
-        NewGame();
+        NewGameInTown();
         Data.AddRecipe("Food10"); Data.AddRecipe("Food12");
         Data.GetItem("Food3"); Data.GetItem("Food6");
         Open(WindowType.制作);
@@ -238,7 +227,7 @@ public class Win1Tests : GameTest
     [Fact]
     public void FreeCraftingFindsARecipeOrShowsTheCross()
     {
-        NewGame();
+        NewGameInTown();
         foreach (var id in new[] { "Food3", "Food4", "Food6" }) Data.GetItem(id);
         Open(WindowType.制作);
         Click(CR + "Tags/Free");
@@ -269,9 +258,9 @@ public class Win1Tests : GameTest
     [Fact]
     public void TheTopBarFollowsTheUpdateEvents()
     {
-        NewGame();
+        NewGameInTown();
         Run(2f);
-        Assert.Equal(("100/100", "100/100", "10/10", "10/10", "130"), (Txt(TM + "Health/Value"), Txt(TM + "Hunger/Value"), Txt(TM + "GongLiPack/Neili/Value"), Txt(TM + "GongLiPack/Tili/Value"), Txt(TM + "MoneyPack/Value")));
+        Assert.Equal(("100/100", "100/100", "10/10", "10/10", "130"), (Text(TM + "Health/Value"), Text(TM + "Hunger/Value"), Text(TM + "GongLiPack/Neili/Value"), Text(TM + "GongLiPack/Tili/Value"), Text(TM + "MoneyPack/Value")));
 
         Data.ChangeHealth(-40); Data.ChangeHunger(-30); Data.ChangeMaxNeili(5); Data.ChangeTili(-4); Data.ChangeMoney(20); Data.UseActionPoint();
         foreach (var e in new[] { "OnUpdateHealth", "OnUpdateHunger", "OnUpdateNeili", "OnUpdateTili", "OnUpdateMoney", "OnUpdateActionValue" })
@@ -281,7 +270,7 @@ public class Win1Tests : GameTest
         Assert.Equal(Color.red, Find<Text>(TM + "ActionBar/Text").color);
         Run(2f);
         Assert.Equal(("60/100", "70/100", "10/15", "6/10", "150", Data.CurrentAction.ToString()),
-            (Txt(TM + "Health/Value"), Txt(TM + "Hunger/Value"), Txt(TM + "GongLiPack/Neili/Value"), Txt(TM + "GongLiPack/Tili/Value"), Txt(TM + "MoneyPack/Value"), Txt(TM + "ActionBar/Text")));
+            (Text(TM + "Health/Value"), Text(TM + "Hunger/Value"), Text(TM + "GongLiPack/Neili/Value"), Text(TM + "GongLiPack/Tili/Value"), Text(TM + "MoneyPack/Value"), Text(TM + "ActionBar/Text")));
         Assert.Equal(0.6, Find<Image>(TM + "Health/BarBG/BarFill").fillAmount, 3);
         Assert.Equal(0.7, Find<Image>(TM + "Hunger/BarBG/BarFill").fillAmount, 3);
         Assert.Equal(Color.white, Find<Text>(TM + "Health/Value").color);
