@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -14,7 +13,6 @@ public class BattleEffectTests : GameTest
     enum When { Start, Duels, NextTurn }
 
     static BattleSceneControl Control => Object.FindObjectOfType<BattleSceneControl>();
-    static SharedInfoInBattle Shared => (SharedInfoInBattle)typeof(BattleSceneControl).GetField("sharedInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Control);
     static BattlePace Pace => Shared.currentPace;
     static Enemy Foe => Shared.enemy;
     static int FoeLost => Foe.enemyInfo.health - Foe.currentHealth;
@@ -52,15 +50,11 @@ public class BattleEffectTests : GameTest
         Assert.Equal(BattlePace.Miji, Pace);
     }
 
-    // The first miji in hand dragged onto a holder slot: pointer-down, the slot hovered while the button is held, release.
+    // The first miji in hand, once dealt, dragged onto a holder slot.
     void DropMiji(string slot)
     {
         Assert.True(Engine.RunUntil(() => HandSlot() != null, 3f));
-        HandSlot().OnPointerDown(null);
-        new GameObject("Hover").AddComponent<HoverWhileHeld>().target = Find<EventTriggerScriptable>(slot);
-        Engine.PressMouse(0);
-        Engine.Step();
-        Engine.Step();
+        Drag(HandSlot(), Find<EventTriggerScriptable>(slot));
     }
 
     // Each duel: the player's attack of 1 against the enemy's attack of 10. Read at the start, after the three duels, or at the next turn's start.
@@ -255,20 +249,5 @@ public class BattleEffectTests : GameTest
         Assert.Equal("ready ready", $"{Cooldown(0)} {Cooldown(1)}");
         Assert.True(Fellow(0).enabled && Fellow(1).enabled);
         AssertNoExceptions();
-    }
-}
-
-// Hovers a slot in the frame the mouse button is held, as the pointer passing over it does.
-public class HoverWhileHeld : MonoBehaviour
-{
-    public EventTriggerScriptable target;
-
-    void Update()
-    {
-        if (target != null && Input.GetMouseButton(0))
-        {
-            target.OnPointerEnter(null);
-            target = null;
-        }
     }
 }

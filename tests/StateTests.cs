@@ -58,8 +58,7 @@ public class StateTests : GameTest
         AssertNoExceptions();
     }
 
-    static string EnemyFile(int id) => ((System.Collections.Generic.Dictionary<int, string>)typeof(EnemyPool)
-        .GetField("enemyFileName", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(new EnemyPool()))[id];
+    static string EnemyFile(int id) => Field<System.Collections.Generic.Dictionary<int, string>>(new EnemyPool(), "enemyFileName")[id];
 
     [Fact]
     public void GameDataKeepsItsRules()
