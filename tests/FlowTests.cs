@@ -24,17 +24,6 @@ public class FlowTests : TownTest
 
     static string SlotText(string slots, int i) => Find<Text>(slots + i + "/ContentText").text;
 
-    // A new run of the program: every object and cached asset is gone; files under persistentDataPath stay.
-    void Reboot()
-    {
-        Engine.Reset();
-        Engine.RegisterScene("Start", 0, SceneBuilder.BuildStartScene);
-        Engine.RegisterScene("Main", 1, Scenes.BuildMain);
-        Engine.RegisterScene("Battle", 2, Scenes.BuildBattle);
-        Engine.RegisterScene("Main2", 3, Scenes.BuildMain);
-        BootToMenu();
-    }
-
     static bool InTown() => SceneManager.GetActiveScene().name == "Main" && GM.GameMode == GameMode.Normal && !BlackScreenCtrl.Instance.gameObject.activeSelf;
 
     [Fact]
@@ -50,7 +39,8 @@ public class FlowTests : TownTest
         ClickTrigger(Sys + "MainBg/SavePack/Slot2");
         Assert.Contains("第1天", SlotText(Sys + "MainBg/SavePack/Slot", 2));
 
-        Reboot();
+        NewRun();
+        BootToMenu();
         Assert.True(Find<Button>("Canvas/Continue").interactable);
         Click("Canvas/Continue");
         Run(1f);
@@ -105,7 +95,8 @@ public class FlowTests : TownTest
         Find<Slider>(Sys + "MainBg/SettingPack/Effect/Slider").value = 0.2f;
         Assert.Equal((0.3f, 0.2f), (Sound.Instance.MusicVolume, Sound.Instance.SFXVolume));
 
-        Reboot();
+        NewRun();
+        BootToMenu();
         Assert.Equal((0.3f, 0.2f), (Sound.Instance.MusicVolume, Sound.Instance.SFXVolume));
         AssertNoExceptions();
     }
