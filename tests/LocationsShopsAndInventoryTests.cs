@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Locations, sub-locations, shops, sellers, the inventory, crafting and the top bar, clicked through as a player does.
-public class Win1Tests : TownTest
+public class LocationsShopsAndInventoryTests : TownTest
 {
     const string LN = "Canvas_Vary/LocationNPC/", TM = "Canvas_Vary/TopMostProperties/";
 
