@@ -39,6 +39,17 @@ public class StoryTests : TownTest
         Click(LN + "/RightPack/ButtonPack/ChatBtn");
     }
 
+    // The battle won, its reward box opened and the summary closed, until the plot talk after it has begun in the town.
+    static void WinThePlotBattle()
+    {
+        EventManager.Instance.OnSendEvent("EndBattle", true);
+        Run(1f);
+        Find<EventTriggerScriptable>("Canvas/Summary/Reward/Box").OnPointerClick(null);
+        Run(1.5f);
+        Click("Canvas/Summary/Close");
+        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && Talking, 10f));
+    }
+
     void PlayTheOpeningAndMeetGu()
     {
         NewGameInTown();
@@ -138,12 +149,7 @@ public class StoryTests : TownTest
         Assert.Equal(1, GM.EnemyIndex);
         Assert.Equal("负伤的豹子", Find<Text>("Canvas/EnemyInfo/Name").text);
 
-        EventManager.Instance.OnSendEvent("EndBattle", true);
-        Run(1f);
-        Find<EventTriggerScriptable>("Canvas/Summary/Reward/Box").OnPointerClick(null);
-        Run(1.5f);
-        Click("Canvas/Summary/Close");
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && Talking, 10f));
+        WinThePlotBattle();
         Assert.Equal(100 + 12 + 30, Data.Money);
         Assert.Contains(WindowType.密林, Data.UnlockedButtons);
         Assert.Equal(1, Main.currentSeg);
@@ -174,12 +180,7 @@ public class StoryTests : TownTest
         StartAt(FlowName.密林除害_武馆求援, 1, 3);
         Open(WindowType.密林);
         Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Battle" && GM.GameMode == GameMode.Battle, 10f));
-        EventManager.Instance.OnSendEvent("EndBattle", true);
-        Run(1f);
-        Find<EventTriggerScriptable>("Canvas/Summary/Reward/Box").OnPointerClick(null);
-        Run(1.5f);
-        Click("Canvas/Summary/Close");
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && Talking, 10f));
+        WinThePlotBattle();
         EndTalk();
         Assert.Equal(FlowName.汉水行, Main.flowName);
 
