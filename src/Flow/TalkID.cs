@@ -20,4 +20,5 @@ public enum TalkID
     药庐闲谈,
     市井传闻,
     驿站打听,
+    测试对话,
 }
