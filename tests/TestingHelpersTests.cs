@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // The designer's testing helpers: the persistent GameManager's tesingDB and StoryFlowSystem's TestFlow button.
