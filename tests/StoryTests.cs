@@ -18,12 +18,12 @@ public class StoryTests : TownTest
     // New game from the menu, with the story's start set in the persistent GameManager's inspector block.
     void StartAt(FlowName flow, int seg, int day)
     {
-        BootToMenu();
-        GM.tempDataBlock.startingFlowName = flow;
-        GM.tempDataBlock.currentMainPlotSeg = seg;
-        GM.tempDataBlock.startDay = day;
-        Click("Canvas/StartGame");
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GM.GameMode == GameMode.Normal));
+        StartNewGame(() =>
+        {
+            GM.tempDataBlock.startingFlowName = flow;
+            GM.tempDataBlock.currentMainPlotSeg = seg;
+            GM.tempDataBlock.startDay = day;
+        });
     }
 
     // P skips the talk on screen; 0.5 s later it has closed and run its finish action.

@@ -9,10 +9,7 @@ public class TestingHelpersTests : TownTest
     [Fact]
     public void TheTestingModeOpensTheTownRunsTheTestFlowAndFightsItsEnemy()
     {
-        BootToMenu();
-        GM.tesingDB = new TestingDatablock { isTesting = true, enemyIndex = 2, fellows = new List<int> { 1 }, takenCards = new List<string> { "Miji3" }, takenItems = new List<ItemIDAndNum> { new ItemIDAndNum("Medi1", 2) } };
-        Click("Canvas/StartGame");
-        Assert.True(Engine.RunUntil(() => SceneManager.GetActiveScene().name == "Main" && GM.GameMode == GameMode.Normal));
+        StartNewGame(() => GM.tesingDB = new TestingDatablock { isTesting = true, enemyIndex = 2, fellows = new List<int> { 1 }, takenCards = new List<string> { "Miji3" }, takenItems = new List<ItemIDAndNum> { new ItemIDAndNum("Medi1", 2) } });
         Run(2f);
         Assert.False(PlotTalk.activeSelf);
         var buttons = Find<Transform>("Canvas_Static/BaseScene");
