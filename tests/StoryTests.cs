@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -282,6 +284,37 @@ public class StoryTests : TownTest
         Assert.False(nodes[3].meetTriggerCondition(0, 8, WindowType.八方酒馆));
         Data.RemoveItem("Food1", 1);
         Assert.False(nodes[3].meetTriggerCondition(0, 8, WindowType.集市));
+    }
+
+    static void Talk(TalkID talk, Action finish = null, List<Action> choices = null) =>
+        EventManager.Instance.OnSendEvent("StatPlotTalk", new StartTalkArgs { talkID = talk, finishAct = finish, ChosableFinishAction = choices });
+
+    // A choice without an action of its own ends the talk; talks sent while one is on screen wait, each with its own finish action and choices.
+    [Fact]
+    public void TalksSentDuringATalkWaitTheirTurnWithTheirOwnFinishActionsAndChoices()
+    {
+        NewGameInTown();
+        var ran = new List<string>();
+        Talk(TalkID.进山抉择, choices: new List<Action> { () => ran.Add("进山") });
+        EndTalk();
+        Click(PT + "/ChoosePanelPack/Choice1");
+        Run(0.6f);
+        Assert.False(Talking);
+        Assert.Empty(ran);
+
+        var choices = new List<Action> { () => ran.Add("进山"), () => ran.Add("求援") };
+        Talk(TalkID.顾三刀闲谈, () => ran.Add("闲谈"));
+        Talk(TalkID.进山抉择, choices: choices);
+        Talk(TalkID.里正催促, () => ran.Add("催促"));
+        EndTalk();
+        Assert.Equal(new[] { "闲谈" }, ran);
+        EndTalk();
+        Click(PT + "/ChoosePanelPack/Choice1");
+        EndTalk();
+        Assert.False(Talking);
+        Assert.Equal(new[] { "闲谈", "求援", "催促" }, ran);
+        Assert.Equal(2, choices.Count);
+        AssertNoExceptions();
     }
 
     [Fact]

@@ -12,6 +12,9 @@ public class PlotTalk : MonoBase
     
     private Queue<Dialogue> dialogQueue;
 
+    // 每段排队对话自己的结束方法和选项结果
+    private Queue<(Action, List<Action>)> dialogActsQueue;
+
     
     protected CanvasGroup canvasGroup;
 
@@ -60,6 +63,7 @@ public class PlotTalk : MonoBase
         speechIndex = 0;
         isTalking = false;
         dialogQueue = new Queue<Dialogue>();
+        dialogActsQueue = new Queue<(Action, List<Action>)>();
 
         dialogView = GetComponent<DialogView>();
         dialogView.InitComponent();
@@ -70,11 +74,10 @@ public class PlotTalk : MonoBase
         Hide();
     }
 
-    public void StartDialog(Dialogue dialog)
+    public void StartDialog(Dialogue dialog, Action finishAct = null)
     {
         dialogQueue.Enqueue(dialog);
-
-        consequencesAct.Clear();
+        dialogActsQueue.Enqueue((finishAct, new List<Action>()));
         if (dialogQueue.Count == 1 && !isTalking) // 没有在说话
         {
             NextParagraph(dialogQueue.Dequeue());
@@ -84,9 +87,7 @@ public class PlotTalk : MonoBase
     public void StartDialog(Dialogue dialog, List<Action> actions)
     {
         dialogQueue.Enqueue(dialog);
-
-        finishAction = null;
-        consequencesAct = actions;
+        dialogActsQueue.Enqueue((null, actions));
         
         if (dialogQueue.Count == 1 && !isTalking) // 没有在说话
         {
@@ -97,6 +98,7 @@ public class PlotTalk : MonoBase
     // change the current dialog
     private void NextParagraph(Dialogue dialog)
     {
+        (finishAction, consequencesAct) = dialogActsQueue.Dequeue();
         Show();
 
         isTalking = true;
@@ -166,7 +168,7 @@ public class PlotTalk : MonoBase
         //选过选择
 
         isChosen = true;
-        var hasAct = consequencesAct.Count > 0;
+        var hasAct = consequencesAct.Count > index;
         switch (index)
         {
             case 0:
@@ -192,6 +194,7 @@ public class PlotTalk : MonoBase
         //是否还有后续座位对话
         if (dialogQueue.Count > 0)
         {
+            finishAction?.Invoke();
             NextParagraph(dialogQueue.Dequeue());
         }
         else
@@ -237,11 +240,10 @@ public class PlotTalk : MonoBase
             case "StatPlotTalk":
                 var h = (StartTalkArgs)args;
                 var s = DataBaseAccess.GetPlotTalk(h.talkID.ToString());
-                finishAction = h.finishAct;
 
                 if ( h.ChosableFinishAction == null || h.ChosableFinishAction.Count == 0 )
                 {
-                    StartDialog(s);    
+                    StartDialog(s, h.finishAct);    
                 }
                 else
                 {
