@@ -195,7 +195,7 @@ public class FlowResult
                 }
 
                 ItemBase itemBase = DataBaseAccess.AllItems[item.Key];
-                if (itemBase.type == ItemType.MiJi)
+                if (itemBase.type == ItemType.MiJi && item.Value > 0)
                 {
                     WarningMsgManager.Instance.ShowMsg($"<color=green>获得秘籍：</color>" +
                         $"{itemBase.Name}", WarningColor.blue);

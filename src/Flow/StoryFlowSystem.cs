@@ -42,7 +42,8 @@ public class StoryFlowSystem : SerializedMonoBehaviour
     /// <returns>是否触发了剧情</returns>
     public bool TryActivatePlots(int npcIndex = -5, WindowType windowType = WindowType.NULL, bool isNeedRubishTalk = false, Action theFinishAction = null)
     {
-        return TryActivateMainFlow(npcIndex, windowType, isNeedRubishTalk, theFinishAction) || TryAllSideFlows(npcIndex, windowType, isNeedRubishTalk, theFinishAction);
+        // 主支线都没有触发时才播主线的穿插对话
+        return TryActivateMainFlow(npcIndex, windowType, false, theFinishAction) || TryAllSideFlows(npcIndex, windowType, false, theFinishAction) || isNeedRubishTalk && TryActivateMainFlow(npcIndex, windowType, true, theFinishAction);
     }
 
     public bool TryActivateMainFlow(int npcIndex = -5, WindowType windowType = WindowType.NULL, bool isNeedRubishTalk = false, Action theFinishAction = null)
@@ -159,8 +160,7 @@ public class StoryFlowSystem : SerializedMonoBehaviour
                 continue;
             }
 
-            TryActivateSideFlow(sideProgress);
-            return true;
+            return TryActivateSideFlow(sideProgress);
         }
 
         return canTrig;
