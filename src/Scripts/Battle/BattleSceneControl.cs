@@ -506,7 +506,7 @@ public class BattleSceneControl : MonoBase
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.K))
+        if (Input.GetKeyDown(KeyCode.K) && activatedEnemy != null)
         {
             activatedEnemy.TakeDamage(100);
             if (activatedEnemy.currentHealth <= 0)

@@ -73,7 +73,7 @@ public class StatUI : MonoBehaviour
     {
         UpdateStat(stat, isPlayer);
         var getList = stat.stats.Keys.ToList();
-        if (getList.Contains(type))
+        if (isPlayer == this.isPlayer && getList.Contains(type))
         {
             int index = getList.IndexOf(type);
             statIcons[index].BuffHint();

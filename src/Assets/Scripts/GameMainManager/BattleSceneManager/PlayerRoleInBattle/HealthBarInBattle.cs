@@ -12,6 +12,7 @@ public class HealthBarInBattle : MonoBase
     private Text value;
 
     private Coroutine barAnimCoroutine;
+    private Action barAnimFinishAct;
     private Tween valueReduceTween;
 
     [SerializeField] private bool isPlayer;
@@ -61,7 +62,9 @@ public class HealthBarInBattle : MonoBase
         if (barAnimCoroutine != null)
         {
             StopCoroutine(barAnimCoroutine);
+            barAnimFinishAct?.Invoke();
         }
+        barAnimFinishAct = action;
         barAnimCoroutine = StartCoroutine(barReduceAnimCo(targetRadio, action));
     }
 
@@ -70,6 +73,8 @@ public class HealthBarInBattle : MonoBase
         if (barAnimCoroutine != null)
         {
             StopCoroutine(barAnimCoroutine);
+            barAnimFinishAct?.Invoke();
+            barAnimFinishAct = null;
         }
         float targetRadio = (float)currentHealth / maxHealth;
         value.text = currentHealth + "/" + maxHealth;
@@ -91,6 +96,7 @@ public class HealthBarInBattle : MonoBase
         readyToReduceBar.DOKill();
         readyToReduceBar.DOFillAmount(targetRadio, 0.5f);
         yield return new WaitForSeconds(0.5f);
+        barAnimFinishAct = null;
         if (FinishAct != null)
         {
             FinishAct();

@@ -60,6 +60,7 @@ public class BattleSummary : MonoBase
                 //点击物体后，同动画的面板出现，金额出现,同时不再具有鼠标互动的功能
                 xiangzi.GetComponent<Image>().sprite = BoxStat[1];
                 eventTrigger.SetEnterAction(null);
+                eventTrigger.SetClickAction(null);
                 rewardDetailImage.DOFillAmount(1, 0.5f).OnComplete(() =>
                 {
                     moneyImage.DOFade(1, 0.5f);

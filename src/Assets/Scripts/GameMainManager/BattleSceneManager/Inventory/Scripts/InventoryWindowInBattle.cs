@@ -207,7 +207,6 @@ public class InventoryWindowInBattle : MonoBase
         {
             ShowAllItem();
         }
-        Sound.Instance.PlayEffect("使用补给品");
     }
 
 
