@@ -14,6 +14,7 @@ public class NPCManager
     public void Init()
     {
         npcDic.Clear();
+        intrinsicNpcs.Clear();
 
         //声明npc基本信息  传入所在地点
 

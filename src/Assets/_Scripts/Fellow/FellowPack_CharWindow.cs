@@ -164,11 +164,11 @@ public class FellowPack_CharWindow : MonoBehaviour
     }
     private void ShowSkillDes(string name = "", string des = "")
     {
-        if (AllExtension.IsNullOrEmpty(name))
-            return;
         skillNameText.text = name;
         skillDesText.text = des;
-        skillDesText.Fade(0, 1, 0.5f);
+        if (AllExtension.IsNullOrEmpty(name))
+            return;
+        skillNameText.Fade(0, 1, 0.5f);
         skillDesText.Fade(0, 1, 1);
     }
 

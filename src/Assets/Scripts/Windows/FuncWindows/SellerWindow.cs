@@ -222,7 +222,7 @@ public class SellerWindow : WindowBase
 
         SetTurnPageButtons();
 
-        itemDesText.text = itemTitleText.text = string.Empty;
+        priceText.text = itemDesText.text = itemTitleText.text = string.Empty;
         sellBtn.interactable = false;
     }
 
