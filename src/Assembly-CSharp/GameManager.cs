@@ -283,17 +283,17 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
         {
             var data = GameData;
             
-            var hungerCost = 30;
+            var hungerCost = StaticData.hungerCostPerDay;
             if (data.Stats.stats.ContainsKey(StatType.Filled))
                 hungerCost -= data.Stats.stats[StatType.Filled];
 
-            data.ChangeTili(3);
-            data.ChangeNeili(3);
+            data.ChangeTili(StaticData.tiliNeiliRecoverPerDay);
+            data.ChangeNeili(StaticData.tiliNeiliRecoverPerDay);
 
             if (data.Hunger <= 0)
                 data.ChangeHealth(-15);
             else
-                data.ChangeHealth(15);
+                data.ChangeHealth(StaticData.healthRecoverPerDay);
 
             data.ChangeHunger(-hungerCost);
 
@@ -341,7 +341,7 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
                 //这天是无聊的一天
                 gameData.spentBoringDay++;
 
-                if (gameData.spentBoringDay >= 3)
+                if (gameData.spentBoringDay >= StaticData.boringDay)
                 {
                     gameData.spentBoringDay = 0;
                     PickSideProgressFromReadyFlow();
@@ -424,7 +424,7 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
     public void GameWin()
     {
         ChangeGameMode(GameMode.Over);
-        BlackScreenCtrl.Instance.ShowBlackScreen_WithText(4f,0.5f,"未完待续",()=>
+        BlackScreenCtrl.Instance.ShowBlackScreen_WithText(StaticData.EndGameBlackSceneTime,0.5f,"未完待续",()=>
         {
             LoadScene(SceneControl.SceneName.Start);
         });
@@ -433,7 +433,7 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
     public void GameLose()
     {
         ChangeGameMode(GameMode.Over);
-        BlackScreenCtrl.Instance.ShowBlackScreen_WithText(4f,0.5f,"壮志未酬身先死\n长使英雄泪满襟",()=>
+        BlackScreenCtrl.Instance.ShowBlackScreen_WithText(StaticData.EndGameBlackSceneTime,0.5f,"壮志未酬身先死\n长使英雄泪满襟",()=>
         {
             LoadScene(SceneControl.SceneName.Start);
         });

@@ -21,16 +21,16 @@ public class WarningMsgManager : MonoBehaviour
         switch (color)
         {
             case WarningColor.Gold:
-                Msg = string.Format("{0}{1}</color>", "<color=#E7C127ff>", Msg);
+                Msg = string.Format("{0}{1}</color>", StaticData.ColorGold_RichText, Msg);
                 break;
             case WarningColor.Recipe:
-                Msg = string.Format("{0}{1}</color>", "<color=#1A9830ff>", Msg);
+                Msg = string.Format("{0}{1}</color>", StaticData.ColorGreen_RichText, Msg);
                 break;
             case WarningColor.white:
                 Msg = string.Format("<color=white>{0}</color>", Msg);
                 break;
             case WarningColor.blue:
-                Msg = string.Format("{0}{1}</color>", "<color=#00BCBCff>", Msg);
+                Msg = string.Format("{0}{1}</color>", StaticData.ColorBlue_RichText, Msg);
                 break;
         }
         
@@ -38,7 +38,7 @@ public class WarningMsgManager : MonoBehaviour
         ShowBox.gameObject.SetActive(true); //显示警告框
 
         ReShowString();
-        Invoke("RemoveString", 4.5f);//按顺序自动撤销
+        Invoke("RemoveString", StaticData.warningMsgDuration);//按顺序自动撤销
         
     }
 

@@ -99,7 +99,7 @@ public class Enemy
         if (value != 0)
         {
             EventManager.Instance.OnSendEvent("ShowOnScreenHint",
-                new OnScreenBuffHintArgs(SpriteManager.Instance.statImages[5], enemyControl.BloodPoint.position));
+                new OnScreenBuffHintArgs(SpriteManager.Instance.statImages[(int)StatType.Poisoned], enemyControl.BloodPoint.position));
             ChangeHealth(-value);
         }
 
@@ -114,7 +114,7 @@ public class Enemy
         if (value>0)
         {
             EventManager.Instance.OnSendEvent("ShowOnScreenHint",
-                new OnScreenBuffHintArgs(SpriteManager.Instance.statImages[10], enemyControl.BloodPoint.position));
+                new OnScreenBuffHintArgs(SpriteManager.Instance.statImages[(int)StatType.Blood], enemyControl.BloodPoint.position));
             ChangeHealth(-(int)(enemyInfo.health * value / 100));
         }
 

@@ -212,7 +212,7 @@ public class BattleSceneControl : MonoBase
         yield return new WaitForSeconds(0.5f);
         battleSceneUi.PlayerCardHolder.SetAttackButotn(true);
         battleSceneUi.UpdateFellowSkillsCD();
-        battleSceneUi.ChangeStrPoint(2);
+        battleSceneUi.ChangeStrPoint(StaticData.StrRecover);
         NextPace();
     }
 
@@ -343,7 +343,7 @@ public class BattleSceneControl : MonoBase
             if (isWinning)
             {
                 Singleton<Sound>.Instance.PlayEffect("战斗结束");
-                if ((bool)activatedEnemy.enemyInfo && UnityEngine.Random.Range(0f, 1f) < 0.5f)
+                if ((bool)activatedEnemy.enemyInfo && UnityEngine.Random.Range(0f, 1f) < StaticData.monsterDropRate)
                 {
                     if (!activatedEnemy.enemyInfo.possibleLootedBag.IsNullOrEmpty() && gameData.GetItem(activatedEnemy.enemyInfo.possibleLootedBag))
                     {

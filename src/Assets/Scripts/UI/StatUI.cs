@@ -48,8 +48,8 @@ public class StatUI : MonoBehaviour
         {
             statImages.sprite = SpriteManager.Instance.statImages[index];
             stackValues.text = statStack.ToString();
-            string statValueDes = index == 6 ? string.Empty : $"{StaticData.ColorBlue_RichText}{statStack}{StaticData.EndColor_RichText}";
-            toolTips.SetTip($"{Const.allStatsName[index]}{statValueDes}{(index == 7 || index == 8 || index == 10? "%" : string.Empty)}</size>\n<size=18>剩余{StaticData.ColorBlue_RichText}{statStack}{StaticData.EndColor_RichText}回合</size>");
+            string statValueDes = index == (int)StatType.Shield ? string.Empty : $"{StaticData.ColorBlue_RichText}{statStack}{StaticData.EndColor_RichText}";
+            toolTips.SetTip($"{Const.allStatsName[index]}{statValueDes}{(index == (int)StatType.Crit || index == (int)StatType.Dodge || index == (int)StatType.Blood ? "%" : string.Empty)}</size>\n<size=18>剩余{StaticData.ColorBlue_RichText}{statStack}{StaticData.EndColor_RichText}回合</size>");
         }
     }
 

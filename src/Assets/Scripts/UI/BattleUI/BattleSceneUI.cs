@@ -112,7 +112,7 @@ public class BattleSceneUI : MonoBase
 		List<string> showedMiji = new List<string>();
 		Debug.Log(gameData.EquippedMiji.Count);
 		gameData.EquippedMiji.ForEach((x) => showedMiji.Add(x));
-		while (showedMiji.Count > 6) {
+		while (showedMiji.Count > StaticData.mijiMax) {
 			showedMiji.RemoveAt(UnityEngine.Random.Range(0, showedMiji.Count));
 		}
 		showedMiji.ForEach((x) => mijiCards.Add(cardPool.GetMijiCard(x)));
@@ -230,10 +230,10 @@ public class BattleSceneUI : MonoBase
 
 	public void ChangeStrPoint(int amount)
 	{
-		sharedInfoInBattle.strPoint = Mathf.Clamp(sharedInfoInBattle.strPoint + amount, 0, 4);
+		sharedInfoInBattle.strPoint = Mathf.Clamp(sharedInfoInBattle.strPoint + amount, 0, StaticData.maxStrPoint);
 		strPointValue.color = amount > 0 ? Color.green : Color.red;
 		strPointValue.DOColor(StaticData.strColor, 1f).SetEase(Ease.InQuint);
-		strPointValue.text = sharedInfoInBattle.strPoint + "/" + 4;
+		strPointValue.text = sharedInfoInBattle.strPoint + "/" + StaticData.maxStrPoint;
 		strPointValue.BuffHint();
 	}
 

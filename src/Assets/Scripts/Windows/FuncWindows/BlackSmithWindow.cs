@@ -74,12 +74,12 @@ public class BlackSmithWindow : WindowBase_RightPackLoction {
             return;
         }
         // 检查是否足够钱
-        if (gd.Money < 30) {
+        if (gd.Money < StaticData.blackSmithCostMoney) {
             WarningMsgManager.Instance.ShowMsg("金钱不足", WarningColor.Red);
             return;
         }
         gd.UseActionPoint();
-        gd.ChangeMoney(-30);
+        gd.ChangeMoney(-StaticData.blackSmithCostMoney);
 
         closeButton.interactable = false;
         SetCardButton(false);

@@ -43,13 +43,13 @@ public class HanTanWindow : WindowBase_RightPackLoction {
             return;
         }
         // 检查是否足够饿
-        if (gd.Hunger <= 15) {
+        if (gd.Hunger <= StaticData.TrainHungerCost) {
             WarningMsgManager.Instance.ShowMsg("饱腹值太低", WarningColor.Red);
             return;
         }
         gd.UseActionPoint();
         gd.ChangeMaxNeili(Random.Range(1, 4));
-        gd.ChangeHunger(-15);
+        gd.ChangeHunger(-StaticData.TrainHungerCost);
         xiuLianButton.interactable = closeButton.interactable = false;
 
         progressBarFill.fillAmount = 0;

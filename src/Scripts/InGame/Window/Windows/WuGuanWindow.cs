@@ -64,7 +64,7 @@ public class WuGuanWindow : WindowBase_RightPackLoction
             return;
         }
 
-        if (gd.Hunger <= 15)
+        if (gd.Hunger <= StaticData.TrainHungerCost)
         {
             //饱腹不足
             WarningMsgManager.Instance.ShowMsg("饱腹值太低", WarningColor.Red);
@@ -73,7 +73,7 @@ public class WuGuanWindow : WindowBase_RightPackLoction
 
         gd.UseActionPoint();
         gd.ChangeMaxTili(UnityEngine.Random.Range(1, 4));
-        gd.ChangeHunger(-15);
+        gd.ChangeHunger(-StaticData.TrainHungerCost);
 
         xiuLianButton.interactable = closeButton.interactable = false;
         progressBarFill.fillAmount = 0;

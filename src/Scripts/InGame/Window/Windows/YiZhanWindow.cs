@@ -154,7 +154,7 @@ public class YiZhanWindow : WindowBase_RightPackLoction
 
     bool NotEnoughMoney()
     {
-        return gameDate.Money < 20;
+        return gameDate.Money < neededMoney;
     }
     protected override void OpenWindow()
     {

@@ -59,7 +59,7 @@ public class SystemWindow : WindowBase
             case 1:
                 settingPack.gameObject.SetActive_Check(false);
                 saveLoadPack.gameObject.SetActive(true);
-                saveLoadPack.InitPanel((SaveLoadPack_System.SLMode)(tag.index == 0 ? 0 : 1));
+                saveLoadPack.InitPanel(tag.index == 0 ? SaveLoadPack_System.SLMode.Save : SaveLoadPack_System.SLMode.Load);
                 break;
 
             //setting

@@ -84,7 +84,7 @@ public class InventoryWindowInBattle : MonoBase
         
         currentPage = 0;
 
-        tagManager.OnChoosetheTag(0, false);
+        tagManager.OnChoosetheTag((int)ForItemTag.Others, false);
 
         Sound.Instance.PlayEffect("打开背包");
     }
