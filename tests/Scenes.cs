@@ -9,7 +9,7 @@ using static SceneBuilder;
 public static partial class Scenes
 {
     static GameObject prefabs;
-    static GameObject Prefab(string name, params Type[] c) { var go = Make("Prefabs/" + name, c); return go; }
+    static GameObject Prefab(string name, params Type[] c) { return Make("Prefabs/" + name, c); }
     static Button Btn(string p) => Make(p, typeof(Image), typeof(Button)).GetComponent<Button>();
     static Text Txt(string p) => Make(p, typeof(Text)).GetComponent<Text>();
     static Image Img(string p) => Make(p, typeof(Image)).GetComponent<Image>();
@@ -27,7 +27,7 @@ public static partial class Scenes
         Set(lm.AddComponent<LocationManager>(), "locationRawData", raw);
         var w = Make("WarningMsg", typeof(WarningMsgManager)).GetComponent<WarningMsgManager>(); w.ShowBox = Txt("WarningMsg/Box"); w.ShowBoxVisual = Txt("WarningMsg/Visual");
         Txt("ConfirmPanel/Content"); Btn("ConfirmPanel/Confirm"); Btn("ConfirmPanel/Cancel"); Make("ConfirmPanel", typeof(ConfirmWarningPanel));
-        var sm = Make("SpriteManager", typeof(SpriteManager)).GetComponent<SpriteManager>();
+        Make("SpriteManager", typeof(SpriteManager));
         var flare = Prefab("Flare", typeof(VFXController));
         Make("VFX", typeof(VFXManager)).GetComponent<VFXManager>().vfxPrefabs = new[] { flare, flare, flare };
 

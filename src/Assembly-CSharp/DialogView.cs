@@ -63,7 +63,7 @@ public class DialogView : MonoBehaviour
 
 
         // 与现存相同
-        if (isHighlightLeftImage == true)
+        if (isHighlightLeftImage)
         {
             if (rightImage.gameObject.activeSelf && dialogPanelPack.GetName(false) == charName)
             {

@@ -398,8 +398,7 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
     public Sprite GetSpriteFromResource(ResourceType resourceType, string fileName)
     {
         string path = StaticData.resourcePath[resourceType];
-        var sprite = Resources.Load<Sprite>(path + fileName);
-        return sprite;
+        return Resources.Load<Sprite>(path + fileName);
     }
 
    

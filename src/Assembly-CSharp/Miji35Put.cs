@@ -6,8 +6,6 @@ public class Miji35Put : MijiEffect
     {
         int maxHelath = enemy.enemyInfo.health;
         int currentHealth = enemy.currentHealth;
-        int boost = (int)(30 * (1 - (float)currentHealth / maxHelath));
-
-        return boost;
+        return (int)(30 * (1 - (float)currentHealth / maxHelath));
     }
 }

@@ -13,7 +13,7 @@ public class Miji37Put : MijiEffect
         gameData.ChangeNeili(strPoint * 7);
         EventManager.Instance.OnSendEvent("UseNeliInBattle", 0); 
 
-        gameData.ChangeTili(strPoint * 7);;
+        gameData.ChangeTili(strPoint * 7);
         EventManager.Instance.OnSendEvent("UseTiliInBattle", 0);
     }
 }

@@ -14,6 +14,6 @@ public class Miji3Action : MijiEffect
     {
         base.Excute(enemy, charBloodPos, playerHealthBar);
 
-        EventManager.Instance.OnSendEvent("EnemyGettingStat", new StatArgs(StatType.Poisoned, 5)); ;
+        EventManager.Instance.OnSendEvent("EnemyGettingStat", new StatArgs(StatType.Poisoned, 5));
     }
 }

@@ -9,7 +9,7 @@ public class Miji8Action : MijiEffect
         gameData.ChangeNeili(10);
         EventManager.Instance.OnSendEvent("UseNeliInBattle", 0);
 
-        gameData.ChangeTili(10); ;
+        gameData.ChangeTili(10);
         EventManager.Instance.OnSendEvent("UseTiliInBattle", 0);
     }
 }

@@ -6,8 +6,6 @@ public class Miji9Put : MijiEffect
     {
         EventManager.Instance.OnSendEvent("ChangeStrPointInBattle", 1);
 
-        GameData gameData = GameManager.Instance.GameData;
-
         EventManager.Instance.OnSendEvent("PlayerGettingStat", new StatArgs(StatType.Weak, 4));
     }
 }

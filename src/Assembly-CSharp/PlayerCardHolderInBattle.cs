@@ -8,11 +8,6 @@ public class ExtraSlotEffect
     public int tunedValue;
     public float tunedRatio;
 
-    public ExtraSlotEffect()
-    {
-
-    }
-
     public void Reset()
     {
         tunedRatio = tunedValue = 0;
@@ -304,7 +299,7 @@ public class PlayerCardHolderInBattle : MonoBase
             }
             else
             {
-                SendEvent("DragCardCancel", (SingleMijiCard)OnMouseUI_Battle.dragedCard);
+                SendEvent("DragCardCancel", OnMouseUI_Battle.dragedCard);
             }
         }
     }

@@ -2,11 +2,6 @@ using UnityEngine.SceneManagement;
 
 public class SceneControl
 {
-    public SceneControl()
-    {
-        
-    }
-
     public enum SceneName
     {
         Start,

@@ -118,8 +118,7 @@ public class BattleFlow : FlowNode
     public override void RunNode(FlowProgress flowProgress, Action finishAct = null)
     {
         this.theProgress = flowProgress;
-        GameManager gameManager = Singleton<GameManager>.Instance;
-        gameManager.StartBattle(this.enemyID, this);
+        Singleton<GameManager>.Instance.StartBattle(this.enemyID, this);
         this.finishAct = finishAct;
     }
 

@@ -152,7 +152,6 @@ public class StoryFlowSystem : SerializedMonoBehaviour
 
     public bool TryActivateSideFlow(FlowName flowName)
     {
-        bool canTrig = false;
         foreach (var sideProgress in Singleton<GameManager>.Instance.GameData.SidePlotProgress)
         {
             if (sideProgress.flowName != flowName)
@@ -163,7 +162,7 @@ public class StoryFlowSystem : SerializedMonoBehaviour
             return TryActivateSideFlow(sideProgress);
         }
 
-        return canTrig;
+        return false;
     }
 
     [Button("TestFlow")]

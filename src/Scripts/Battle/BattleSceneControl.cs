@@ -110,7 +110,7 @@ public class BattleSceneControl : MonoBase
         sharedInfo.playerBloodPointTrans = charView.BloodPoint;
         sharedInfo.playerHealth = playerHealthBar;
         enemyParentPoint = transform.Find("Enemy");
-        originalSize.x = 0.5625f * (float)Screen.width / (float)Screen.height;
+        originalSize.x = 0.5625f * Screen.width / Screen.height;
         transform.localScale = new Vector3(originalSize.x, 1f, 1f);
         originalSize = transform.localScale;
         RegisterEvent("StartBattle");
@@ -221,7 +221,7 @@ public class BattleSceneControl : MonoBase
         Singleton<Sound>.Instance.PlayEffect("出战");
         battleSceneUi.StartFightAnimPace();
         transform.DOScale(originalSize * 1.2f, 0.5f);
-        transform.DOMoveY((float)Camera.main.orthographicSize * 0.1f + transform.position.y, 0.5f);
+        transform.DOMoveY(Camera.main.orthographicSize * 0.1f + transform.position.y, 0.5f);
         playerHealthBar.transform.parent.DOMoveX(EntityBattleTrans[0].position.x, 0.5f);
         enemyHealthBar.transform.parent.DOMoveX(EntityBattleTrans[1].position.x, 0.5f);
         charView.transform.DOMoveX(EntityBattleTrans[0].position.x, 0.5f);
@@ -269,9 +269,9 @@ public class BattleSceneControl : MonoBase
         sharedInfo.playerCard = player;
         var enemy = cards.enemyCards[duelIndex];
         sharedInfo.enemyCard = enemy;
-        if (!(bool)player || !(bool)enemy)
+        if (!player || !enemy)
         {
-            Debug.LogError((object)"something wrong0");
+            Debug.LogError("something wrong0");
             return true;
         }
 
@@ -280,7 +280,7 @@ public class BattleSceneControl : MonoBase
             enemyControl.AttackAnim();
             charView.AttackAnim();
             Singleton<Sound>.Instance.PlayEffect("攻击破防");
-            if (player.isBothAtkaandDed == true)
+            if (player.isBothAtkaandDed)
             {
 
                 sharedInfo.enemyDmg = FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, player.Value);
@@ -296,7 +296,7 @@ public class BattleSceneControl : MonoBase
             enemyControl.AttackAnim();
             charView.DefenseAnim();
             Singleton<Sound>.Instance.PlayEffect("防御");
-            sharedInfo.playerDmg = ((player.isBothAtkaandDed == true) ?
+            sharedInfo.playerDmg = ((player.isBothAtkaandDed) ?
                 FunctionScript.DealtDmg(player.Value, gameData.Stats, activatedEnemy.stats, 0) :
                 new DmgStruct { dmg = 0 });
             sharedInfo.enemyDmg = FunctionScript.DealtDmg(enemy.Value, activatedEnemy.stats, gameData.Stats, player.Value);
@@ -313,7 +313,7 @@ public class BattleSceneControl : MonoBase
         }
         else if (player.CardType == CardType.Defense && enemy.CardType == CardType.Defense)
         {
-            sharedInfo.playerDmg = ((player.isBothAtkaandDed == true) ?
+            sharedInfo.playerDmg = ((player.isBothAtkaandDed) ?
                 FunctionScript.DealtDmg(player.Value, gameData.Stats, activatedEnemy.stats, enemy.Value) :
                 new DmgStruct { dmg = 0 });
             sharedInfo.enemyDmg = new DmgStruct { dmg = 0 };
@@ -343,7 +343,7 @@ public class BattleSceneControl : MonoBase
             if (isWinning)
             {
                 Singleton<Sound>.Instance.PlayEffect("战斗结束");
-                if ((bool)activatedEnemy.enemyInfo && UnityEngine.Random.Range(0f, 1f) < StaticData.monsterDropRate)
+                if (activatedEnemy.enemyInfo && UnityEngine.Random.Range(0f, 1f) < StaticData.monsterDropRate)
                 {
                     if (!activatedEnemy.enemyInfo.possibleLootedBag.IsNullOrEmpty() && gameData.GetItem(activatedEnemy.enemyInfo.possibleLootedBag))
                     {

@@ -26,7 +26,7 @@ public class VFXManager : MonoBase
         instance = this;
         base.Init();
 
-        VFXController.VFXCollect = new Action<VFXController>(CollectVFX);
+        VFXController.VFXCollect = CollectVFX;
 
         RegisterEvent("ShowVfx");
     }

@@ -7,10 +7,6 @@ public class NPCManager
 
     public Dictionary<int, NPCInfo> npcDic = new Dictionary<int, NPCInfo>();
 
-    public NPCManager()
-    {
-    }
-
     public void Init()
     {
         npcDic.Clear();

@@ -235,9 +235,7 @@ public class InventoryPack_CraftSystem : MonoBehaviour
         temp2.itemImg = temp.Find("ItemFrame/ItemImage").GetComponent<Image>();
         temp2.itemNumber = temp.Find("ItemFrame/Number").GetComponent<Text>();
 
-        int index2 = index;
-
-        temp2.itemBtns.SetClickAction(() => { ClickOnItem(index2); });
+        temp2.itemBtns.SetClickAction(() => { ClickOnItem(index); });
 
         return slotPool[index];
     }

@@ -241,7 +241,7 @@ public class BattleSceneUI : MonoBase
 	{
 		if (Input.GetKeyDown(KeyCode.K))
 		{
-			SendEvent("PlayerDealCardDmgAct", (object)100);
+			SendEvent("PlayerDealCardDmgAct", 100);
 		}
 	}
 

@@ -113,8 +113,7 @@ public class CraftSystemWindow : WindowBase {
             if (triedItems.Count >= 3) {
                 return;
             }
-            var tmp = new TriedItemsStruct(itemID, indexInInvSlots, tag);
-            triedItems.Add(tmp);
+            triedItems.Add(new TriedItemsStruct(itemID, indexInInvSlots, tag));
             inventoryPack.ChangeFrameviaIndexOfOwnedIndex(indexInInvSlots, true, tag);
         }
         itemPack.RefreshShowedItem();

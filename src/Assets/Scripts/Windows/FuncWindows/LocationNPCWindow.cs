@@ -345,10 +345,10 @@ public class LocationNPCWindow : MonoBase
         gameObject.SetActive(false);
         activatedWindowBase.gameObject.SetActive(false);
 
-        Action act = new Action(() => {
+        Action act = () => {
             RefreshWindow();
             activatedWindowBase.gameObject.SetActive(true);
-        });
+        };
 
         if (Singleton<GameManager>.Instance.GameData.MainPlotProgress.flowName == tasks[chosenTaskIndex].flowName)
         {

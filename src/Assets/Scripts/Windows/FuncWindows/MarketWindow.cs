@@ -2,11 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 public class MarketWindow : ShopWindowBase
 {
-    public MarketWindow() : base()
-    {
-        
-
-    }
     public override void InitPossibleItem()
     {
         base.InitPossibleItem();

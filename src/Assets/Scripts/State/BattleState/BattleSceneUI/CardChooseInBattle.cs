@@ -82,8 +82,7 @@ public class CardChooseInBattle : MonoBase
 	{
 		for (int i = 0; i < baseCards.Count; i++)
 		{
-			SingleBaseCard card = baseCards[i];
-			SetCard(i, card);
+			SetCard(i, baseCards[i]);
 		}
 		ArrangeCards(cards.Count);
 		StartCoroutine(FlyIn(true));
@@ -110,8 +109,7 @@ public class CardChooseInBattle : MonoBase
 				slot.transform.localScale = Vector3.one;
 				slot.SetPointerDownAction(() => MouseDownAct(slot));
 			}
-			SingleMijiCard card = mijiCards[i];
-			SetCard(i, card);
+			SetCard(i, mijiCards[i]);
 		}
 		ArrangeCards(cards.Count);
 		StartCoroutine(FlyIn(false));

@@ -166,8 +166,7 @@ public class BluePrintPack_CraftSystem : MonoBehaviour
         }
 
         Button newBtn = Instantiate(itemPrefab, listParent).GetComponent<Button>();
-        int tmpInt = index;
-        newBtn.onClick.AddListener(() => { OnClickItem(tmpInt); });
+        newBtn.onClick.AddListener(() => { OnClickItem(index); });
         itemButtons[index] = newBtn;
         return itemButtons[index];
     }

@@ -195,8 +195,7 @@ public class InventoryWindowInBattle : MonoBase
         }
         ItemIDAndNum iaan = showedItems[currentChosenIndex + itemsPerPage * currentPage];
         string iii = iaan.id;
-        ItemBase ib = DataBaseAccess.AllItems[iii];
-        UseSupply(ib);
+        UseSupply(DataBaseAccess.AllItems[iii]);
         gd.RemoveItem(iii, 1);
         if (allOwnedItems.ContainsKey(iii))
         {

@@ -5,7 +5,6 @@ public class Miji10Put : MijiEffect
     public override void Excute(Enemy enemy, Vector2 charBloodPos, HealthBarInBattle playerHealthBar,
         MijiEffectArgs args = null)
     {
-        var gd = GameManager.Instance.GameData;
         EventManager.Instance.OnSendEvent("PlayerGettingStat", new StatArgs(StatType.Shield, 1));
     }
 }
