@@ -16,7 +16,7 @@ public class FellowPack_CharWindow : MonoBehaviour
 
     private GameData gd;
     private Text equipSummary, skillDesText, skillNameText;
-    private int itemsPerPage = 4;
+    private int fellowsPerPage = 4;
 
     public void Init()
     {
@@ -135,17 +135,17 @@ public class FellowPack_CharWindow : MonoBehaviour
 
     private void ShowAllFellows()
     {
-        for (int i = 0; i < itemsPerPage; i++)
+        for (int i = 0; i < fellowsPerPage; i++)
         {
-            int index = currentPage * itemsPerPage + i;
+            int index = currentPage * fellowsPerPage + i;
 
-            int itemCount = gd.InTeamFellows.Count;
+            int fellowCount = gd.InTeamFellows.Count;
 
-            if (index < itemCount)
+            if (index < fellowCount)
             {
-                int itemID = gd.InTeamFellows[index];
-                bool isInTeamFlag = gd.EquippedFellows.Contains(itemID);
-                hpPacks[i].SetFellow(itemID, inTeamBtnSprites[isInTeamFlag ? 1 : 0], isInTeamFlag);
+                int fellowID = gd.InTeamFellows[index];
+                bool isInTeamFlag = gd.EquippedFellows.Contains(fellowID);
+                hpPacks[i].SetFellow(fellowID, inTeamBtnSprites[isInTeamFlag ? 1 : 0], isInTeamFlag);
                 hpPacks[i].SetFrameSprite(frameSprite[0]);
             }
             else
@@ -186,7 +186,7 @@ public class FellowPack_CharWindow : MonoBehaviour
                 leftButton.gameObject.SetActive(true);
         }
 
-        if (gd.InTeamFellows.Count > (itemsPerPage) * (currentPage + 1))
+        if (gd.InTeamFellows.Count > (fellowsPerPage) * (currentPage + 1))
         {
             if (!rightButton.gameObject.activeSelf)
                 rightButton.gameObject.SetActive(true);

@@ -82,13 +82,13 @@ public class InventoryPack_CraftSystem : MonoBehaviour
     {
         allOwnedFood.Clear();
         allOwnedMedi.Clear();
-        foreach (KeyValuePair<string, int> i in GameManager.Instance.GameData.OwnedMedi)
+        foreach (KeyValuePair<string, int> pair in GameManager.Instance.GameData.OwnedMedi)
         {
-            allOwnedMedi.Add(i.Key);
+            allOwnedMedi.Add(pair.Key);
         }
-        foreach (KeyValuePair<string, int> i in GameManager.Instance.GameData.OwnedFood)
+        foreach (KeyValuePair<string, int> pair in GameManager.Instance.GameData.OwnedFood)
         {
-            allOwnedFood.Add(i.Key);
+            allOwnedFood.Add(pair.Key);
         }
         switch (currentTag)
         {
@@ -173,7 +173,6 @@ public class InventoryPack_CraftSystem : MonoBehaviour
         }
     }
 
-    #region new stuff
 
     [HideInInspector]
     public List<TriedItemsStruct> triedItems = new List<TriedItemsStruct>(3);
@@ -217,25 +216,24 @@ public class InventoryPack_CraftSystem : MonoBehaviour
         currentPage = 0;
         ShowAllItem();
     }
-    #endregion
     private ItemInCrafting GetItemInCafting(int index)
     {
         if (slotPool[index] != null)
             return slotPool[index];
 
-        var temp = Instantiate(craftingPrefab, slotParent).transform;
+        var slotTransform = Instantiate(craftingPrefab, slotParent).transform;
 
 
 
-        var temp2 = new ItemInCrafting();
-        slotPool[index] = temp2;
+        var slot = new ItemInCrafting();
+        slotPool[index] = slot;
 
-        temp2.itemBtns = temp.Find("ItemFrame").GetComponent<EventTriggerScriptable>();
-        temp2.frameImg = temp2.itemBtns.GetComponent<Image>();
-        temp2.itemImg = temp.Find("ItemFrame/ItemImage").GetComponent<Image>();
-        temp2.itemNumber = temp.Find("ItemFrame/Number").GetComponent<Text>();
+        slot.itemBtns = slotTransform.Find("ItemFrame").GetComponent<EventTriggerScriptable>();
+        slot.frameImg = slot.itemBtns.GetComponent<Image>();
+        slot.itemImg = slotTransform.Find("ItemFrame/ItemImage").GetComponent<Image>();
+        slot.itemNumber = slotTransform.Find("ItemFrame/Number").GetComponent<Text>();
 
-        temp2.itemBtns.SetClickAction(() => { ClickOnItem(index); });
+        slot.itemBtns.SetClickAction(() => { ClickOnItem(index); });
 
         return slotPool[index];
     }

@@ -23,12 +23,10 @@ public class ItemPack_CraftSytem : MonoBehaviour
     public Action<int> OnRemoveItem;
     private Text desText;
 
-    #region new stuff
     public List<TriedItemsStruct> triedItems = new List<TriedItemsStruct>(3);
     private bool correntCombination = true;
     private Coroutine crossCo;
 
-    #endregion
     public void Init()
     {
         gameData = GameManager.Instance.GameData;
@@ -120,55 +118,55 @@ public class ItemPack_CraftSytem : MonoBehaviour
                 return;
 
             //食物先
-            foreach (KeyValuePair<string, SupplyInfo> sp1 in DataBaseAccess.AllFood)//食物列表：
+            foreach (KeyValuePair<string, SupplyInfo> pair in DataBaseAccess.AllFood)//食物列表：
             {
-                //sp1.value.craftingMat 所需要检定的食物种类 //食物列表所需要的化学品
+                //pair.value.craftingMat 所需要检定的食物种类 //食物列表所需要的化学品
                 //create a copy
                 List<string> unProvideIDs = new List<string>();
-                foreach (string sp2 in sp1.Value.craftingMat)
+                foreach (string matID in pair.Value.craftingMat)
                 {
-                    unProvideIDs.Add(sp2);
+                    unProvideIDs.Add(matID);
                 }
 
                 if (triedItems.Count > unProvideIDs.Count)
                     continue;
 
-                foreach (TriedItemsStruct sp2 in triedItems)
+                foreach (TriedItemsStruct triedItem in triedItems)
                 {
                     //遍历commbination list
-                    if (unProvideIDs.Contains(sp2.id)) //遍历的物品和食物列表所需要的物品
-                        unProvideIDs.Remove(sp2.id);
+                    if (unProvideIDs.Contains(triedItem.id)) //遍历的物品和食物列表所需要的物品
+                        unProvideIDs.Remove(triedItem.id);
                 }
 
                 if (unProvideIDs.Count == 0)//Can match
                 {
-                    targetItem = sp1.Value;
+                    targetItem = pair.Value;
                     SuccesfullyCraftingItem();
                     return;
                 }
             }
 
-            foreach (KeyValuePair<string, SupplyInfo> sp1 in DataBaseAccess.AllMedis)
+            foreach (KeyValuePair<string, SupplyInfo> pair in DataBaseAccess.AllMedis)
             {
                 //create a copy
                 List<string> unProvideIDs = new List<string>();
-                foreach (string sp2 in sp1.Value.craftingMat)
+                foreach (string matID in pair.Value.craftingMat)
                 {
-                    unProvideIDs.Add(sp2);
+                    unProvideIDs.Add(matID);
                 }
 
                 if (triedItems.Count > unProvideIDs.Count)
                     continue;
 
-                foreach (TriedItemsStruct sp2 in triedItems)
+                foreach (TriedItemsStruct triedItem in triedItems)
                 {
-                    if (unProvideIDs.Contains(sp2.id))
-                        unProvideIDs.Remove(sp2.id);
+                    if (unProvideIDs.Contains(triedItem.id))
+                        unProvideIDs.Remove(triedItem.id);
                 }
 
                 if (unProvideIDs.Count == 0)//Can match
                 {
-                    targetItem = sp1.Value;
+                    targetItem = pair.Value;
                     SuccesfullyCraftingItem();
                     return;
                 }
@@ -259,25 +257,25 @@ public class ItemPack_CraftSytem : MonoBehaviour
 
     private void ClearCraftingItems()
     {
-        foreach (Image sp1 in imageCover)
+        foreach (Image cover in imageCover)
         {
-            if (sp1.gameObject.activeSelf)
-                sp1.gameObject.SetActive(false);
-            sp1.color = StaticData.Alpha0Color_Red;
+            if (cover.gameObject.activeSelf)
+                cover.gameObject.SetActive(false);
+            cover.color = StaticData.Alpha0Color_Red;
         }
-        foreach (Image sp1 in images)
+        foreach (Image image in images)
         {
-            sp1.sprite = SpriteManager.Instance.Blank;
-        }
-
-        foreach (Text sp1 in itemNames)
-        {
-            sp1.text = string.Empty;
+            image.sprite = SpriteManager.Instance.Blank;
         }
 
-        foreach (Image sp1 in backGroundImage)
+        foreach (Text nameText in itemNames)
         {
-            sp1.sprite = SpriteManager.Instance.Blank;
+            nameText.text = string.Empty;
+        }
+
+        foreach (Image bg in backGroundImage)
+        {
+            bg.sprite = SpriteManager.Instance.Blank;
         }
         desText.text = string.Empty;
     }

@@ -32,14 +32,14 @@ public class BackMountWindow : ExploreWindow {
 
         SupplyInfo info = DataBaseAccess.AllMedis[ID];
 
-        int num = 1;
+        int count = 1;
         int ProbabilityOfDoubleNum = 5 + StaticData.Weight(info.itemLevel) / 6;
-        int P = Random.Range(1, 101);
-        if (P < ProbabilityOfDoubleNum) {
-            num = 2;
+        int roll = Random.Range(1, 101);
+        if (roll < ProbabilityOfDoubleNum) {
+            count = 2;
         }
-        string RewardText = string.Format("获得药物： {0} X{1}\n", info.Name, num.ToString());
-        gd.GetItem(ID, num);
+        string RewardText = string.Format("获得药物： {0} X{1}\n", info.Name, count.ToString());
+        gd.GetItem(ID, count);
 
         weightTable.Remove(ID);
         if (Random.Range(1, 101) < 30) {
@@ -48,14 +48,14 @@ public class BackMountWindow : ExploreWindow {
             info = DataBaseAccess.AllMedis[ID];
 
 
-            num = 1;
+            count = 1;
             ProbabilityOfDoubleNum = 5 + StaticData.Weight(info.itemLevel) / 6;
-            P = Random.Range(1, 101);
-            if (P < ProbabilityOfDoubleNum) {
-                num = 2;
+            roll = Random.Range(1, 101);
+            if (roll < ProbabilityOfDoubleNum) {
+                count = 2;
             }
-            RewardText += string.Format("获得药物： {0} X{1}\n", info.Name, num.ToString());
-            gd.GetItem(ID, num);
+            RewardText += string.Format("获得药物： {0} X{1}\n", info.Name, count.ToString());
+            gd.GetItem(ID, count);
         }
         return RewardText;
     }

@@ -106,9 +106,9 @@ public class BlackSmithWindow : WindowBase_RightPackLoction {
         Singleton<Sound>.Instance.PlayEffect("铁匠铺锻造");
     }
 
-    private void SetCardButton(bool istrue) {
+    private void SetCardButton(bool interactable) {
         foreach (var item in cardButtons) {
-            item.interactable = istrue;
+            item.interactable = interactable;
         }
     }
 

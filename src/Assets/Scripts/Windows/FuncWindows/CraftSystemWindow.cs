@@ -96,18 +96,18 @@ public class CraftSystemWindow : WindowBase {
     }
 
     private void AddTriedItem(string itemID, int indexInInvSlots, int tag) {
-        bool dic = false;
-        TriedItemsStruct triedItemsStructGo = null;
+        bool alreadyTried = false;
+        TriedItemsStruct foundItem = null;
 
         foreach (var triedItemsStruct in triedItems) {
             if (triedItemsStruct.id == itemID) {
-                triedItemsStructGo = triedItemsStruct;
-                dic = true;
+                foundItem = triedItemsStruct;
+                alreadyTried = true;
                 break;
             }
         }
-        if (dic) {
-            triedItems.Remove(triedItemsStructGo);
+        if (alreadyTried) {
+            triedItems.Remove(foundItem);
             inventoryPack.ChangeFrameviaIndexOfOwnedIndex(indexInInvSlots, false, tag);
         } else {
             if (triedItems.Count >= 3) {

@@ -56,24 +56,24 @@ public class ExploreWindow : WindowBase_RightPackLoction {
     }
     protected virtual string CalculateRewardStuff() { return null; }
 
-    protected void StartBattle(int i) {
+    protected void StartBattle(int enemyIndex) {
         exploreButton.interactable = closeButton.interactable = false;
-        StartCoroutine(StartBattleCo(i));
+        StartCoroutine(StartBattleCo(enemyIndex));
     }
 
-    IEnumerator StartBattleCo(int i) {
+    IEnumerator StartBattleCo(int enemyIndex) {
         yield return new WaitForSeconds(1f);
         exploreButton.interactable = closeButton.interactable = true;
         OnClickHide();
-        Singleton<GameManager>.Instance.StartBattle(i);
+        Singleton<GameManager>.Instance.StartBattle(enemyIndex);
     }
 
     protected string RewardMoney() {
         string rewardText;
-        int P = Random.Range(1, 101);
-        if (P < 45) {
+        int roll = Random.Range(1, 101);
+        if (roll < 45) {
             rewardText = GetMoney(4, 8);
-        } else if (P < 75) {
+        } else if (roll < 75) {
             rewardText = GetMoney(9, 13);
         } else {
             rewardText = GetMoney(14, 18);

@@ -178,8 +178,8 @@ public class InventoryWindow : WindowBase
     void UseItem()
     {
         Debug.Log(string.Format("使用物品\t所有物品的数量: {0}, 当前选中的物品: {1}, 当前的页码: {2}", showedItems.Count.ToString(), currentChosenIndex.ToString(), currentPage.ToString()));
-        var id = showedItems[currentChosenIndex + itemsPerPage * currentPage];
-        var thisItemID = id.id;
+        var chosenItem = showedItems[currentChosenIndex + itemsPerPage * currentPage];
+        var thisItemID = chosenItem.id;
         var theItem = DataBaseAccess.AllItems[thisItemID];
         switch(theItem.type)
         {
@@ -200,8 +200,8 @@ public class InventoryWindow : WindowBase
         //回归后更新数据
         if (allOwnedItems.ContainsKey(thisItemID))
         {
-            id.numbers--;
-            items[currentChosenIndex].SetItem(id.numbers);
+            chosenItem.numbers--;
+            items[currentChosenIndex].SetItem(chosenItem.numbers);
         }
         else//如果该物品已经没有了，就重新加载
         {
@@ -291,15 +291,15 @@ public class InventoryWindow : WindowBase
                 pool.Add(pair.Key, StaticData.Weight( pair.Value.itemLevel));
             }
         }
-        string itemIndex = StaticData.PickItemByWeight(pool);
+        string itemID = StaticData.PickItemByWeight(pool);
         
-        if (itemIndex == null)
+        if (itemID == null)
         {
             return;
         }
 
-        gd.GetItem(itemIndex);
-        var theCard = DataBaseAccess.AllMiji[itemIndex];
+        gd.GetItem(itemID);
+        var theCard = DataBaseAccess.AllMiji[itemID];
         WarningMsgManager.Instance.ShowMsg("获得秘籍：《" + theCard.Name + "》", WarningColor.blue);
     }
 
@@ -322,31 +322,31 @@ public class InventoryWindow : WindowBase
 
         for (int i=0; i < itemLevel + 2;i++)
         {
-            string itemIndex = StaticData.PickItemByWeight(pool);
-            var theItem = (SupplyInfo)DataBaseAccess.AllItems[itemIndex];
+            string itemID = StaticData.PickItemByWeight(pool);
+            var theItem = (SupplyInfo)DataBaseAccess.AllItems[itemID];
 
-            pool.Remove(itemIndex);
+            pool.Remove(itemID);
             
             //食谱
             if (UnityEngine.Random.Range(0, 101) > 30 && theItem.itemLevel != ItemLevel.Trivial)
             {
-                if (!gd.AcquiredRecipe.Contains(itemIndex))
+                if (!gd.AcquiredRecipe.Contains(itemID))
                 {
-                    gd.AddRecipe(itemIndex);
+                    gd.AddRecipe(itemID);
                 }
             }
             else
             {
-                int mapValue = StaticData.Weight(theItem.itemLevel);
+                int weight = StaticData.Weight(theItem.itemLevel);
                 int multi = 1;
                 int rand = UnityEngine.Random.Range(1, 101);
 
-                int possibleMultiValue = 5 + mapValue / 6;
+                int possibleMultiValue = 5 + weight / 6;
 
                 if (rand < possibleMultiValue) multi = 2;
 
                 WarningMsgManager.Instance.ShowMsg($"获得物品：{theItem.Name} X{multi.ToString()}", WarningColor.white);
-                gd.GetItem(itemIndex, multi);
+                gd.GetItem(itemID, multi);
             }
         }
 

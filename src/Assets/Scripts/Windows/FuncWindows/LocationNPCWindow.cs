@@ -12,7 +12,7 @@ public class LocationNPCWindow : MonoBase
     public Dictionary<int, Sprite> npcProtrait;
 
     List<NPCView> nPCs;
-    NPCView currentChosenPC;
+    NPCView currentChosenNPC;
 
     List<TaskView> tasks;
 
@@ -85,10 +85,10 @@ public class LocationNPCWindow : MonoBase
         taskPack = rightPack.transform.Find("TaskPacK");
         var taskList = taskPack.Find("TaskList");
         taskTitle = taskPack.transform.Find("TaskTitle");
-        var num = taskList.childCount;
+        var taskCount = taskList.childCount;
         tasks = new List<TaskView>();
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < taskCount; i++)
         {
             var index = i;
             TaskView thisTask = new TaskView
@@ -117,7 +117,7 @@ public class LocationNPCWindow : MonoBase
     void OpenWindow(WindowBase thisWindow)
     {
         gameObject.SetActive(true);
-        currentChosenPC = null;
+        currentChosenNPC = null;
         activatedWindowBase = thisWindow;
         thisWindowType = activatedWindowBase.thisWindowType;
         var locationInfo = LocationManager.Instance.locations[thisWindow.thisWindowType];
@@ -144,7 +144,7 @@ public class LocationNPCWindow : MonoBase
         taskPack.gameObject.SetActive(false);
         btnPack.gameObject.SetActive(false);
 
-        currentChosenPC = null;
+        currentChosenNPC = null;
         chosenTaskIndex = -5;
 
         foreach(var npc in nPCs)
@@ -160,7 +160,7 @@ public class LocationNPCWindow : MonoBase
     {
         taskPack.gameObject.SetActive(false);
         btnPack.gameObject.SetActive(false);
-        currentChosenPC = null;
+        currentChosenNPC = null;
         chosenTaskIndex = -5;
 
         sceneImg.sprite = info.sceneImg;
@@ -247,7 +247,7 @@ public class LocationNPCWindow : MonoBase
 
     void CloseNPC()
     {
-        currentChosenPC = null;
+        currentChosenNPC = null;
         foreach (var npc in nPCs)
         {
             npc.frameImg.sprite = npcFrames[0];
@@ -256,13 +256,13 @@ public class LocationNPCWindow : MonoBase
     }
     void ClickOnNPC(int index)
     {
-        if (currentChosenPC == nPCs[index]) return;
-        if (currentChosenPC != null)
-            currentChosenPC.frameImg.sprite = npcFrames[0];
+        if (currentChosenNPC == nPCs[index]) return;
+        if (currentChosenNPC != null)
+            currentChosenNPC.frameImg.sprite = npcFrames[0];
 
         chosenTaskIndex = -5;
-        currentChosenPC = nPCs[index];
-        currentChosenPC.frameImg.sprite = npcFrames[1];
+        currentChosenNPC = nPCs[index];
+        currentChosenNPC.frameImg.sprite = npcFrames[1];
         
 
         if(nPCsManager.intrinsicNpcs.ContainsKey(thisWindowType) && nPCsManager.intrinsicNpcs[thisWindowType] == nPCs[index].info)
@@ -301,31 +301,31 @@ public class LocationNPCWindow : MonoBase
     {
         chatBtn.gameObject.SetActive(false);
         taskTitle.gameObject.SetActive(false);
-        int num = 0;
+        int shownTaskCount = 0;
         if (nPCs[index].info.RelatedPlots.ContainsKey(thisWindowType))
         {
             foreach (var name in nPCs[index].info.RelatedPlots[thisWindowType])
             {
                 Debug.Log(name);
-                tasks[num].taskBtn.gameObject.SetActive(true);
+                tasks[shownTaskCount].taskBtn.gameObject.SetActive(true);
                 taskTitle.gameObject.SetActive(true);
-                tasks[num].flowName = name;
+                tasks[shownTaskCount].flowName = name;
                 var newName = name.ToString();
                 var splitName = newName.Split('_');
                 if (splitName.Length > 1)
                 {
                     newName = $"{splitName[0]}({splitName[1]})";
                 }
-                tasks[num].taskName.text = newName;
+                tasks[shownTaskCount].taskName.text = newName;
                 chatBtn.gameObject.SetActive(true);
                 chatBtn.interactable = false;
-                num++;
+                shownTaskCount++;
             }
             
         }
 
 
-        for (int i = num; i < tasks.Count; i++)
+        for (int i = shownTaskCount; i < tasks.Count; i++)
         {
             tasks[i].taskBtn.gameObject.SetActive(false);
         }
@@ -352,12 +352,12 @@ public class LocationNPCWindow : MonoBase
 
         if (Singleton<GameManager>.Instance.GameData.MainPlotProgress.flowName == tasks[chosenTaskIndex].flowName)
         {
-            StoryFlowSystem.Instance.TryActivateMainFlow(currentChosenPC.info.charIndex, thisWindowType, true, act);
+            StoryFlowSystem.Instance.TryActivateMainFlow(currentChosenNPC.info.charIndex, thisWindowType, true, act);
         }
         else
         {
             var thisFlow = Singleton<GameManager>.Instance.GameData.PickProgressFromSide(tasks[chosenTaskIndex].flowName);
-            StoryFlowSystem.Instance.TryActivateSideFlow(thisFlow, currentChosenPC.info.charIndex, thisWindowType, true, act);
+            StoryFlowSystem.Instance.TryActivateSideFlow(thisFlow, currentChosenNPC.info.charIndex, thisWindowType, true, act);
         }
     }
 

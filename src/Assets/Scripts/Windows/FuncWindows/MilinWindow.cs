@@ -15,25 +15,25 @@ public class MilinWindow : ExploreWindow
             Singleton<GameManager>.Instance.tempDataBlock.IsMetEnemy = true;
             return "遭遇到了" + ((EnemyName)id).ToString();
         }
-        string tmpString = string.Empty;
-        tmpString = RewardMoney();
+        string rewardText = string.Empty;
+        rewardText = RewardMoney();
 
         if(Random.Range(1, 101) < 50)
         {
-            tmpString += RewardFood();
+            rewardText += RewardFood();
         }
 
         if (Random.Range(1, 101) < 15 - gd.OwnedMiji.Count - gd.LearnedMiji.Count)
         {
-            tmpString += RewardMiJi();
+            rewardText += RewardMiJi();
         }
 
-        return tmpString;
+        return rewardText;
     }
 
     public string RewardFood()
     {
-        string tmpString = string.Empty;
+        string rewardText = string.Empty;
 
         Dictionary<string, int> getAbleFoods = new Dictionary<string, int>();
         foreach (var item in DataBaseAccess.AllFood)
@@ -47,17 +47,17 @@ public class MilinWindow : ExploreWindow
         }
         Debug.Log("可能食物数量" + getAbleFoods.Count);
         var rewardedFood = StaticData.PickItemByWeight(getAbleFoods);
-        SupplyInfo item1 = DataBaseAccess.AllFood[rewardedFood];
-        int rarity1 = StaticData.Weight(item1.itemLevel);
+        SupplyInfo foodInfo = DataBaseAccess.AllFood[rewardedFood];
+        int weight = StaticData.Weight(foodInfo.itemLevel);
         int amount;
-        int rand1 = Random.Range(1, 101);
-        int chance1 = 10 + rarity1 / 4;
-        int chance2 = chance1 + 25 + rarity1 / 4;
-        if (rand1 < chance1)
+        int roll = Random.Range(1, 101);
+        int chance1 = 10 + weight / 4;
+        int chance2 = chance1 + 25 + weight / 4;
+        if (roll < chance1)
         {
             amount = 3;
         }
-        else if (rand1 < chance2)
+        else if (roll < chance2)
         {
             amount = 2;
         }
@@ -66,7 +66,7 @@ public class MilinWindow : ExploreWindow
             amount = 1;
         }
 
-        tmpString = "获得食物： " + item1.Name + " X" + amount + "\n";
+        rewardText = "获得食物： " + foodInfo.Name + " X" + amount + "\n";
         gd.GetItem(rewardedFood, amount, true);
 
         getAbleFoods.Remove(rewardedFood);
@@ -75,17 +75,17 @@ public class MilinWindow : ExploreWindow
         {
 
             rewardedFood = StaticData.PickItemByWeight(getAbleFoods);
-            item1 = DataBaseAccess.AllFood[rewardedFood];
-            rarity1 = StaticData.Weight(item1.itemLevel);
+            foodInfo = DataBaseAccess.AllFood[rewardedFood];
+            weight = StaticData.Weight(foodInfo.itemLevel);
             amount = 0;
-            rand1 = Random.Range(1, 101);
-            chance1 = 10 + rarity1 / 6;
-            chance2 = chance1 + 25 + rarity1 / 6;
-            if (rand1 < chance1)
+            roll = Random.Range(1, 101);
+            chance1 = 10 + weight / 6;
+            chance2 = chance1 + 25 + weight / 6;
+            if (roll < chance1)
             {
                 amount = 3;
             }
-            else if (rand1 < chance2)
+            else if (roll < chance2)
             {
                 amount = 2;
             }
@@ -94,11 +94,11 @@ public class MilinWindow : ExploreWindow
                 amount = 1;
             }
 
-            tmpString += "获得食物： " + item1.Name + " X" + amount + "\n";
+            rewardText += "获得食物： " + foodInfo.Name + " X" + amount + "\n";
             gd.GetItem(rewardedFood, amount, true);
 
         }
 
-        return tmpString;
+        return rewardText;
     }
 }

@@ -81,17 +81,17 @@ public class ShopWindowBase : WindowBase_FullPack
     public virtual void ShowItems()
     {
         // 随机选商品拿来显示
-        Dictionary<string, int> items = new Dictionary<string, int>();
+        Dictionary<string, int> weightTable = new Dictionary<string, int>();
         foreach (var item in allPossibleItems)
         {
-            items.Add(item.Key.ID, item.Value);
+            weightTable.Add(item.Key.ID, item.Value);
         }
 
         for (int i = 0; i < initItemSlotsNumber; i++)
         {
-            string rewardedMaterials = StaticData.PickItemByWeight(items);
-            items.Remove(rewardedMaterials);
-            this.items[i].Show(DataBaseAccess.GetSupply(rewardedMaterials));
+            string itemID = StaticData.PickItemByWeight(weightTable);
+            weightTable.Remove(itemID);
+            this.items[i].Show(DataBaseAccess.GetSupply(itemID));
         }
     }
 

@@ -126,9 +126,9 @@ public class BluePrintPack_CraftSystem : MonoBehaviour
                     GetItemBtn(i).gameObject.SetActive(true);
                 }
                 ItemBase item = DataBaseAccess.AllItems[availableBP[i + currentPage * itemsPerPage]];
-                Text razTxt = GetItemBtn(i).GetComponent<Text>();
-                razTxt.text = item.Name;
-                razTxt.color = textOriginalColor;
+                Text nameText = GetItemBtn(i).GetComponent<Text>();
+                nameText.text = item.Name;
+                nameText.color = textOriginalColor;
                 ShowedBp.Add(item.ID);
             }
             else

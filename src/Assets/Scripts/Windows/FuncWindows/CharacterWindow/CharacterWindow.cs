@@ -3,7 +3,7 @@ using UnityEngine;
 public class CharacterWindow : WindowBase {
     BasePack_CharWindow baseInfo;
     SkillPack_CharWindow skillPack;
-    FellowPack_CharWindow fellow;
+    FellowPack_CharWindow fellowPack;
     LeftPack_CharWindow leftPack;
 
     public override void Init() {
@@ -11,11 +11,11 @@ public class CharacterWindow : WindowBase {
         var rightPack = transform.Find("RightPack");
         baseInfo = rightPack.GetComponentInChildren<BasePack_CharWindow>(true);
         skillPack = rightPack.GetComponentInChildren<SkillPack_CharWindow>(true);
-        fellow = rightPack.GetComponentInChildren<FellowPack_CharWindow>(true);
+        fellowPack = rightPack.GetComponentInChildren<FellowPack_CharWindow>(true);
         leftPack = transform.Find("LeftPack").GetComponent<LeftPack_CharWindow>();
         leftPack.Init(OpenPanel);
         skillPack.Init(EquipSkill);
-        fellow.Init();
+        fellowPack.Init();
         baseInfo.Init();
     }
 
@@ -27,7 +27,7 @@ public class CharacterWindow : WindowBase {
     public void OpenPanel(int index) {
         baseInfo.gameObject.SetActive(false);
         skillPack.gameObject.SetActive(false);
-        fellow.gameObject.SetActive(false);
+        fellowPack.gameObject.SetActive(false);
         switch (index) {
             case 0:
                 baseInfo.InitPanel();
@@ -36,7 +36,7 @@ public class CharacterWindow : WindowBase {
                 skillPack.InitPanel();
                 break;
             case 2:
-                fellow.InitPanel();
+                fellowPack.InitPanel();
                 break;
             default:
                 break;
