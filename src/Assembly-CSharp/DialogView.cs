@@ -142,8 +142,8 @@ public class DialogView : MonoBehaviour
         buttonListener = new Action[3];
         for (int i = 0; i < 3; i++)
         {
-            int temp = i;
-            buttons[i].onClick.AddListener(() => { buttonListener[temp](); });
+            int index = i;
+            buttons[i].onClick.AddListener(() => { buttonListener[index](); });
         }
         
         // 最后先隐藏选择框

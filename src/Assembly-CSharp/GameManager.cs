@@ -389,9 +389,9 @@ public class GameManager : Singleton<GameManager>//GameManager作为和系统接
         {
             Debug.Log("当前没有准备触发的支线");
         }
-        foreach (var VARIABLE in gameData.ReadyFlow)
+        foreach (var flowName in gameData.ReadyFlow)
         {
-            Debug.Log(VARIABLE);
+            Debug.Log(flowName);
         }
     }
 

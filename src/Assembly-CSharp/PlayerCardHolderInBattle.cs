@@ -362,7 +362,7 @@ public class PlayerCardHolderInBattle : MonoBase
         filledCards[index] = null;
     }
 
-    void PutToClosetClosestSlot()
+    void PutToClosestSlot()
     {
         bool isAllslotFilled = true;
 
@@ -405,19 +405,19 @@ public class PlayerCardHolderInBattle : MonoBase
         cardOutlines[index].enabled = true;
         sharedInfoInBattle.isMouseHovered = true;
 
-        bool isMiji = true;
+        bool isValidTarget = true;
 
         if (sharedInfoInBattle.currentPace == BattlePace.Miji && BattleSceneUI.operMode == OperMode.DragingCard)
         {
             SingleMijiCard draggingCard = OnMouseUI_Battle.dragedCard as SingleMijiCard;
 
             if (filledCards[index].CardType == CardType.Attack && !draggingCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfAtk))
-                isMiji = false;
+                isValidTarget = false;
             else if (filledCards[index].CardType == CardType.Defense && !draggingCard.CardInfo.mijiCardTypes.Contains(MijiCardTarget.SelfDef))
-                isMiji = false;
+                isValidTarget = false;
         }
 
-        cardOutlines[index].effectColor = isMiji ? Color.green : Color.red;
+        cardOutlines[index].effectColor = isValidTarget ? Color.green : Color.red;
 
         hoveredIndex = index;
     }
@@ -467,7 +467,7 @@ public class PlayerCardHolderInBattle : MonoBase
                 break;
 
             case "DragCardToClosestSlot":
-                PutToClosetClosestSlot();
+                PutToClosestSlot();
                 break;
         }
     }

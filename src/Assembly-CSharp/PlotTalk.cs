@@ -158,8 +158,8 @@ public class PlotTalk : MonoBase
     {
         for (int i = 0; i < endText.Choose.Count; i++)
         {
-            int temp = i;
-            dialogView.buttonListener[i] = () => { LoadButtonAction(temp); };
+            int index = i;
+            dialogView.buttonListener[i] = () => { LoadButtonAction(index); };
         }
     }
 
@@ -238,16 +238,16 @@ public class PlotTalk : MonoBase
         {
             //接受开始对话命令
             case "StatPlotTalk":
-                var h = (StartTalkArgs)args;
-                var s = DataBaseAccess.GetPlotTalk(h.talkID.ToString());
+                var talkArgs = (StartTalkArgs)args;
+                var dialogue = DataBaseAccess.GetPlotTalk(talkArgs.talkID.ToString());
 
-                if ( h.ChosableFinishAction == null || h.ChosableFinishAction.Count == 0 )
+                if ( talkArgs.ChosableFinishAction == null || talkArgs.ChosableFinishAction.Count == 0 )
                 {
-                    StartDialog(s, h.finishAct);    
+                    StartDialog(dialogue, talkArgs.finishAct);    
                 }
                 else
                 {
-                    StartDialog(s,h.ChosableFinishAction);   
+                    StartDialog(dialogue,talkArgs.ChosableFinishAction);   
                 }
                 
             break;

@@ -44,22 +44,22 @@ public class WarningMsgManager : MonoBehaviour
 
     private void ReShowString()//合并所有字符串并展示
     {
-        var t = string.Empty;
+        var combinedText = string.Empty;
         var index = 0;
-        foreach (var v in allStrings)
+        foreach (var msg in allStrings)
         {
-            t += v;
+            combinedText += msg;
             
             if (index != allStrings.Count-1)
             {
-                t += "\n";
+                combinedText += "\n";
             }
 
             index++;
         }
 
-        ShowBoxVisual.text=ShowBox.text = t;
-        if (t.IsNullOrEmpty()) //字符串为空时关闭框
+        ShowBoxVisual.text=ShowBox.text = combinedText;
+        if (combinedText.IsNullOrEmpty()) //字符串为空时关闭框
         {
             ShowBox.gameObject.SetActive(false);
         }

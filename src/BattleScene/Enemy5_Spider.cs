@@ -4,11 +4,11 @@ public class Enemy_Spider : Enemy
 {
     public override void OnAttackBonous(int value)
     {
-        var dmg = (int)(value * 0.2f);
-        if (dmg == 0) return;
-        ChangeHealth(dmg);
+        var heal = (int)(value * 0.2f);
+        if (heal == 0) return;
+        ChangeHealth(heal);
         EventManager.Instance.OnSendEvent("ShowDmgText",
-            new DmgTextArgs(Color.green, dmg.ToString(), enemyControl.BloodPoint.position,
+            new DmgTextArgs(Color.green, heal.ToString(), enemyControl.BloodPoint.position,
                 FacingDir.Null));
     }
 }

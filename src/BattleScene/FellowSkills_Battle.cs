@@ -90,7 +90,7 @@ public class FellowSkills_Battle : MonoBehaviour
         private FellowSkillBase theSkill;
         private Image cooldownMask;
         private Text coolDownText;
-        private int tempCD;
+        private int remainingCD;
 
         public FellowBtnStruct(EventTriggerScriptable eventTriggerScriptable, Image frameImg, Image hpImg,
             ToolTipSetting toolTip)
@@ -112,25 +112,25 @@ public class FellowSkills_Battle : MonoBehaviour
             this.coolDownText = coolDownText;
         }
 
-        public void SetFrame(Sprite hpSprite)
+        public void SetFrame(Sprite frameSprite)
         {
-            frameImg.sprite = hpSprite;
+            frameImg.sprite = frameSprite;
         }
 
         public void ShowChar(int index)
         {
             hpImg.sprite = SpriteManager.Instance.charHeadProtraits[index];
             theSkill = DataBaseAccess.fellowSkills[index];
-            var faInfo = DataBaseAccess.AllFellows[index];
-            toolTip.SetTip($"{faInfo.skillName}\n{faInfo.skillDes}");
+            var fellowInfo = DataBaseAccess.AllFellows[index];
+            toolTip.SetTip($"{fellowInfo.skillName}\n{fellowInfo.skillDes}");
             cooldownMask.gameObject.SetActive(false);
-            tempCD = 0;
+            remainingCD = 0;
         }
 
         public void ExcuteSkill(SharedInfoInBattle _sharedInfoInBattle)
         {
             theSkill.ExcuteSkill(_sharedInfoInBattle.enemy, _sharedInfoInBattle);
-            tempCD = theSkill.SkillCD;
+            remainingCD = theSkill.SkillCD;
             cooldownMask.gameObject.SetActive(true);
             coolDownText.text = theSkill.SkillCD.ToString();
             cooldownMask.fillAmount = 1;
@@ -140,19 +140,19 @@ public class FellowSkills_Battle : MonoBehaviour
 
         public void TurnOver()
         {
-            if (tempCD <= 0)
+            if (remainingCD <= 0)
             {
                 return;
             }
 
-            tempCD--;
+            remainingCD--;
 
-            coolDownText.text = tempCD.ToString();
+            coolDownText.text = remainingCD.ToString();
             coolDownText.BuffHint();
 
-            if (tempCD <= 0)
+            if (remainingCD <= 0)
             {
-                cooldownMask.DOFillAmount((float)tempCD / theSkill.SkillCD, 0.6f)
+                cooldownMask.DOFillAmount((float)remainingCD / theSkill.SkillCD, 0.6f)
                     .OnComplete(() =>
                     {
                         coolDownText.DOKill();
@@ -163,7 +163,7 @@ public class FellowSkills_Battle : MonoBehaviour
             }
             else
             {
-                cooldownMask.DOFillAmount((float)tempCD / theSkill.SkillCD, 0.6f);
+                cooldownMask.DOFillAmount((float)remainingCD / theSkill.SkillCD, 0.6f);
             }
         }
 
@@ -174,7 +174,7 @@ public class FellowSkills_Battle : MonoBehaviour
                 return;
             }
 
-            tempCD = 0;
+            remainingCD = 0;
             cooldownMask.gameObject.SetActive(false);
             eventTriggerScriptable.enabled = true;
             frameImg.BuffHint();

@@ -164,15 +164,15 @@ public class BattleSceneControl : MonoBase
         playerHealthBar.StopAllCoroutines();
         gameObject.SetActive(value: false);
         Singleton<GameManager>.Instance.ChangeGameMode(GameMode.Normal);
-        SceneControl.SceneName arg = SceneControl.SceneName.Main;
+        SceneControl.SceneName sceneName = SceneControl.SceneName.Main;
         foreach (KeyValuePair<SceneControl.SceneName, Map> item in StaticData.MapOfScene)
         {
             if (item.Value == gameData.CurrentMap)
             {
-                arg = item.Key;
+                sceneName = item.Key;
             }
         }
-        Singleton<GameManager>.Instance.LoadScene(arg);
+        Singleton<GameManager>.Instance.LoadScene(sceneName);
     }
 
     private void StartBaseCardPace()
@@ -377,16 +377,16 @@ public class BattleSceneControl : MonoBase
                 break;
             case "EnemyGettingStat":
                 {
-                    StatArgs statArgs2 = (StatArgs)args;
-                    activatedEnemy.EnemyGetState(statArgs2.type, statArgs2.stack);
-                    enemyStat.UpdateSingleStat(activatedEnemy.stats, false, statArgs2.type);
+                    StatArgs statArgs = (StatArgs)args;
+                    activatedEnemy.EnemyGetState(statArgs.type, statArgs.stack);
+                    enemyStat.UpdateSingleStat(activatedEnemy.stats, false, statArgs.type);
                     break;
                 }
             case "EnemyRemoveStat":
                 {
-                    StatType type2 = (StatType)args;
-                    activatedEnemy.stats.RemoveStat(type2);
-                    enemyStat.UpdateSingleStat(activatedEnemy.stats, false, type2);
+                    StatType statType = (StatType)args;
+                    activatedEnemy.stats.RemoveStat(statType);
+                    enemyStat.UpdateSingleStat(activatedEnemy.stats, false, statType);
                     break;
                 }
             case "PlayerGettingStat":

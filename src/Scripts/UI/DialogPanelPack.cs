@@ -67,9 +67,9 @@ public class DialogPanelPack : MonoBehaviour
     {
     }
 
-    public void UpdateCharName(string s, bool isLeft)
+    public void UpdateCharName(string charName, bool isLeft)
     {
-        if (string.IsNullOrEmpty(s))
+        if (string.IsNullOrEmpty(charName))
         {
             return;
         }
@@ -78,13 +78,13 @@ public class DialogPanelPack : MonoBehaviour
         {
             rightName.color = halfAlphaWhiteColor;
             leftName.color = Color.white;
-            leftName.text = s;
+            leftName.text = charName;
         }
         else
         {
             leftName.color = halfAlphaWhiteColor;
             rightName.color = Color.white;
-            rightName.text = s;
+            rightName.text = charName;
         }
     }
 

@@ -21,8 +21,8 @@ public class SystemWindow_StartMenu : MonoBehaviour
             this.gameObject.SetActive(false);
         });
 
-        Transform trian = transform.Find("Main");
-        saveLoadPack = trian.Find("MainBg/SavePack").GetComponent<SaveLoadPack_System_StartMenu>();
+        Transform main = transform.Find("Main");
+        saveLoadPack = main.Find("MainBg/SavePack").GetComponent<SaveLoadPack_System_StartMenu>();
         saveLoadPack.Init();
     }
 

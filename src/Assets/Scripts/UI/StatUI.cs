@@ -72,10 +72,10 @@ public class StatUI : MonoBehaviour
     public void UpdateSingleStat(EntityStat stat, bool isPlayer, StatType type)
     {
         UpdateStat(stat, isPlayer);
-        var getList = stat.stats.Keys.ToList();
-        if (isPlayer == this.isPlayer && getList.Contains(type))
+        var statTypes = stat.stats.Keys.ToList();
+        if (isPlayer == this.isPlayer && statTypes.Contains(type))
         {
-            int index = getList.IndexOf(type);
+            int index = statTypes.IndexOf(type);
             statIcons[index].BuffHint();
         }
     }

@@ -96,14 +96,14 @@ public class TopMostPropertyPanel : MonoBase
             return;
         }
         barFillHunger.DOFillAmount((float)gd.Hunger / (float)gd.MaxHunger, 1.5f);
-        float tmpFloat = hungerCache;
+        float shownValue = hungerCache;
         if(gd.Hunger != hungerCache)
         {
             hungerValue.color = gd.Hunger >= hungerCache ? Color.green : Color.red;
             hungerValue.DOColor(Color.white, 1.5f).SetEase(Ease.OutExpo);
         }
-        DOTween.To(() => tmpFloat, x => tmpFloat = x, gd.Hunger, 1.5f)
-        .OnUpdate(() => hungerValue.text = (int)tmpFloat + "/" + gd.MaxHunger )
+        DOTween.To(() => shownValue, x => shownValue = x, gd.Hunger, 1.5f)
+        .OnUpdate(() => hungerValue.text = (int)shownValue + "/" + gd.MaxHunger )
         .OnComplete(() => hungerCache = gd.Hunger);
     }
 
@@ -116,14 +116,14 @@ public class TopMostPropertyPanel : MonoBase
             return;
         }
         barFillHealth.DOFillAmount((float)gd.Health / (float)gd.MaxHealth, 1.5f);
-        float tmpFloat = healthCache;
+        float shownValue = healthCache;
         if(gd.Health != healthCache)
         {
             healthValue.color = gd.Health >= healthCache ? Color.green : Color.red;
             healthValue.DOColor(Color.white, 1.5f).SetEase(Ease.OutExpo);
         }
-        DOTween.To(()=> tmpFloat, x=> tmpFloat = x, gd.Health, 1.5f)
-        .OnUpdate(() => healthValue.text = (int)tmpFloat + "/" + gd.MaxHealth )
+        DOTween.To(()=> shownValue, x=> shownValue = x, gd.Health, 1.5f)
+        .OnUpdate(() => healthValue.text = (int)shownValue + "/" + gd.MaxHealth )
         .OnComplete(() => healthCache = gd.Health);
     }
 
@@ -134,49 +134,49 @@ public class TopMostPropertyPanel : MonoBase
             moneyValue.text = gd.Money.ToString();
             return;
         }
-        float tmpFloat = int.Parse(moneyValue.text);
-        if (gd.Money != tmpFloat)
+        float shownValue = int.Parse(moneyValue.text);
+        if (gd.Money != shownValue)
         {
-            moneyValue.color = gd.Money > tmpFloat? Color.green : Color.red;
+            moneyValue.color = gd.Money > shownValue? Color.green : Color.red;
             moneyValue.DOColor(Color.white, 1.5f).SetEase(Ease.OutExpo);
         }
-        DOTween.To(() => tmpFloat, x => tmpFloat = x, gd.Money, 1.5f)
-        .OnUpdate(() => moneyValue.text = ((int)tmpFloat).ToString());
+        DOTween.To(() => shownValue, x => shownValue = x, gd.Money, 1.5f)
+        .OnUpdate(() => moneyValue.text = ((int)shownValue).ToString());
     }
     
 
     private void UpdateNeili()
     {
-        float tmpFloat = neiliCache;
+        float shownValue = neiliCache;
         if(gd.Neili != neiliCache)
         {
             neiliValue.color = gd.Neili >= neiliCache ? Color.green : Color.red;
             neiliValue.DOColor(StaticData.neiliColor, 1.5f).SetEase(Ease.OutExpo);
         }
-        DOTween.To(() => tmpFloat, x => tmpFloat = x, gd.Neili, 1.5f)
-        .OnUpdate(() => neiliValue.text = (int)tmpFloat + "/" + gd.MaxNeili )
+        DOTween.To(() => shownValue, x => shownValue = x, gd.Neili, 1.5f)
+        .OnUpdate(() => neiliValue.text = (int)shownValue + "/" + gd.MaxNeili )
         .OnComplete(() => neiliCache = gd.Neili);
     }
 
     private void UpdateTili()
     {
-        float tmpFloat = tiliCache;
+        float shownValue = tiliCache;
         if(gd.Tili != tiliCache)
         {
             tiliValue.color = gd.Tili >= tiliCache ? Color.green : Color.red;
             tiliValue.DOColor(StaticData.tiliColor, 1.5f).SetEase(Ease.OutExpo);
         }
-        DOTween.To(() => tmpFloat, x => tmpFloat = x, gd.Tili, 1.5f)
-        .OnUpdate(() => tiliValue.text = (int)tmpFloat + "/" + gd.MaxTili )
+        DOTween.To(() => shownValue, x => shownValue = x, gd.Tili, 1.5f)
+        .OnUpdate(() => tiliValue.text = (int)shownValue + "/" + gd.MaxTili )
         .OnComplete(() => tiliCache = gd.Tili);
     }
     
     private void UpdateActionValue()
     {
-        int tmp = int.Parse(actionValue.text);
-        if (tmp != gd.CurrentAction)
+        int shownAction = int.Parse(actionValue.text);
+        if (shownAction != gd.CurrentAction)
         {
-            actionValue.color = gd.CurrentAction >= tmp ? Color.green : Color.red;
+            actionValue.color = gd.CurrentAction >= shownAction ? Color.green : Color.red;
             actionValue.DOColor(Color.white, 1.5f).SetEase(Ease.OutExpo);
         }
         actionValue.text = gd.CurrentAction.ToString();

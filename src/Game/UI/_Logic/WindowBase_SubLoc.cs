@@ -98,9 +98,9 @@ public class WindowBase_SubLoc : WindowBase
             this.frameImg = frameImg;
             this.btnName = btnName;
         }
-        public void SetSprite(Sprite pressedSprite)
+        public void SetSprite(Sprite sprite)
         {
-            frameImg.sprite = pressedSprite;
+            frameImg.sprite = sprite;
         }
         public void SetBtn(LocationInfo _info)
         {

@@ -103,9 +103,9 @@ public class WenSkill : FellowSkillBase
 {
     public override void ExcuteSkill(Enemy enemy, SharedInfoInBattle sharedInfo)
     {
-        if (enemy.stats.stats.TryGetValue(StatType.Poisoned, out int num))
+        if (enemy.stats.stats.TryGetValue(StatType.Poisoned, out int poisonStacks))
         {
-            enemy.TakeDamage(CalculatePoisonBurstDmg(num));
+            enemy.TakeDamage(CalculatePoisonBurstDmg(poisonStacks));
             EventManager.Instance.OnSendEvent(EventCode.EnemyRemoveStat, StatType.Poisoned);
             enemy.EndBattleCheck();
         }

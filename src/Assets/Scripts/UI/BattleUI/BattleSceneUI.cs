@@ -129,13 +129,13 @@ public class BattleSceneUI : MonoBase
 		{
 			baseCards.Add(cardPool.GetBaseCard(gameData.BaseCards[UnityEngine.Random.Range(0, gameData.BaseCards.Count)]));
 		}
-		SingleBaseCard[] j4Cards = new SingleBaseCard[3];
+		SingleBaseCard[] enemyCards = new SingleBaseCard[3];
 		for (int i = 0; i < 3; i++)
 		{
-			j4Cards[i] = cardPool.GetBaseCard(activatedEnemy.enemyInfo.baseCards[UnityEngine.Random.Range(0, activatedEnemy.enemyInfo.baseCards.Count)]);
+			enemyCards[i] = cardPool.GetBaseCard(activatedEnemy.enemyInfo.baseCards[UnityEngine.Random.Range(0, activatedEnemy.enemyInfo.baseCards.Count)]);
 		}
 		cardChoose.InitPanel_BaseCard(baseCards);
-		enemyCardHolder.InitPanel_BasePace(j4Cards);
+		enemyCardHolder.InitPanel_BasePace(enemyCards);
 		playerCardHolder.InitPanel_BasePace();
 	}
 	public void StartFightAnimPace()

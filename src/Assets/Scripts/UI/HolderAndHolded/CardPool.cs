@@ -81,10 +81,10 @@ public class CardPool : MonoBehaviour
 		card.Init(CardType.Attack, BackToAttackQueue);
 		return card;
 	}
-	private void BackToAttackQueue(SingleCard s)
+	private void BackToAttackQueue(SingleCard card)
 	{
-		attackCardsPool.Enqueue((SingleBaseCard)s);
-		s.transform.SetParent(transform);
+		attackCardsPool.Enqueue((SingleBaseCard)card);
+		card.transform.SetParent(transform);
 	}
 
 	private SingleBaseCard CreattDefenseCard()
@@ -93,10 +93,10 @@ public class CardPool : MonoBehaviour
 		card.Init(CardType.Defense, BackToDefenseQueue);
 		return card;
 	}
-	private void BackToDefenseQueue(SingleCard s)
+	private void BackToDefenseQueue(SingleCard card)
 	{
-		defenseCardsPool.Enqueue((SingleBaseCard)s);
-		s.transform.SetParent(transform);
+		defenseCardsPool.Enqueue((SingleBaseCard)card);
+		card.transform.SetParent(transform);
 	}
 
 	private SingleMijiCard CreateMijiCard()
@@ -105,10 +105,10 @@ public class CardPool : MonoBehaviour
 		card.Init(CardType.Miji, BackToMijiQueue);
 		return card;
 	}
-	private void BackToMijiQueue(SingleCard s)
+	private void BackToMijiQueue(SingleCard card)
 	{
-		mijiCardsPool.Enqueue((SingleMijiCard)s);
-		s.transform.SetParent(transform);
+		mijiCardsPool.Enqueue((SingleMijiCard)card);
+		card.transform.SetParent(transform);
 	}
 
 

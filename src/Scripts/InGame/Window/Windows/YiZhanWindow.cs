@@ -43,9 +43,9 @@ public class YiZhanWindow : WindowBase_RightPackLoction
             desBtn.interactable = desMap != Map.null_Default;
         }
 
-        public void SetSprite(Sprite pressedSprite)
+        public void SetSprite(Sprite sprite)
         {
-            frameImg.sprite = pressedSprite;
+            frameImg.sprite = sprite;
         }
     }
 

@@ -32,14 +32,14 @@ public class SingleCard : MonoBehaviour
     {
         if(isAnim)
         {
-            float tmpFloat = 1;
+            float threshold = 1;
             if(thisText != null)
             {
                 thisText.DOFade(0, .5f);
             }
-            burnTween = DOTween.To(() => { return tmpFloat; }, x => { tmpFloat = x; }, 0, 1.5f).OnUpdate(() =>
+            burnTween = DOTween.To(() => { return threshold; }, x => { threshold = x; }, 0, 1.5f).OnUpdate(() =>
             {
-                thisCardMat.SetFloat(ThreshHold, tmpFloat);
+                thisCardMat.SetFloat(ThreshHold, threshold);
    
             }).OnComplete(() => 
             {

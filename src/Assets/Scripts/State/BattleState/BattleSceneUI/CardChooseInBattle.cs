@@ -24,12 +24,12 @@ public class CardChooseInBattle : MonoBase
 		cardStartPos = transform.Find("CardStartPos");
 		for (int i = 0; i < initCardsNumber; i++)
 		{
-			EventTriggerScriptable card = Instantiate(cardSlotPrefab).GetComponent<EventTriggerScriptable>();
-			cardSlots.Add(card);
-			card.transform.SetParent(transform);
-			card.transform.localScale = Vector3.one;
-			card.name = string.Format("Card{0}", i.ToString());
-			cardSlots[i].SetPointerDownAction(() => MouseDownAct(card));
+			EventTriggerScriptable slot = Instantiate(cardSlotPrefab).GetComponent<EventTriggerScriptable>();
+			cardSlots.Add(slot);
+			slot.transform.SetParent(transform);
+			slot.transform.localScale = Vector3.one;
+			slot.name = string.Format("Card{0}", i.ToString());
+			cardSlots[i].SetPointerDownAction(() => MouseDownAct(slot));
 		}
 
 		cards = new List<SingleCard>();
@@ -70,8 +70,8 @@ public class CardChooseInBattle : MonoBase
 		//按牌的数量确定distance
 		//牌的宽度与width相关
 
-		float temp = (width - cardWidth / 2) / cardNumbers;
-		float distance = temp < maxDistance ? temp : maxDistance;
+		float fitDistance = (width - cardWidth / 2) / cardNumbers;
+		float distance = fitDistance < maxDistance ? fitDistance : maxDistance;
 		for (int i = 0; i < cardNumbers; i++)
 		{
 			cardSlots[i].transform.localPosition = new Vector3(-width / 2 + cardWidth / 2 + distance * i, 0, 0);

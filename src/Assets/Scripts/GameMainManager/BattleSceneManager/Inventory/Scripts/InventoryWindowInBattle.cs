@@ -50,12 +50,12 @@ public class InventoryWindowInBattle : MonoBase
         items = new List<ItemInInventory>();
         for(int i = 0; i < itemsPerPage; i++)
         {
-            ItemInInventory iii = GameObject.Instantiate(itemPrefab).GetComponent<ItemInInventory>();
-            iii.transform.SetParent(itemPack);
-            iii.transform.localScale = Vector3.one;
-            items.Add(iii);
-            iii.Init();
-            iii.OnClickThisButton = OnChooseTheItem;
+            ItemInInventory item = GameObject.Instantiate(itemPrefab).GetComponent<ItemInInventory>();
+            item.transform.SetParent(itemPack);
+            item.transform.localScale = Vector3.one;
+            items.Add(item);
+            item.Init();
+            item.OnClickThisButton = OnChooseTheItem;
         }
         rightButton = transform.Find("RightButton").GetComponent<Button>();
         leftButton = transform.Find("LeftButton").GetComponent<Button>();
@@ -151,19 +151,19 @@ public class InventoryWindowInBattle : MonoBase
             showedItems = new List<ItemIDAndNum>();
             foreach (var pair in allOwnedItems)
             {
-                var ii = DataBaseAccess.AllItems[pair.Key].type;
+                var itemType = DataBaseAccess.AllItems[pair.Key].type;
                 switch (currentTagIndex)
                 {
                     case (int)ForItemTag.Others:
-                        if (ii == ItemType.Food || ii == ItemType.Medicine)
+                        if (itemType == ItemType.Food || itemType == ItemType.Medicine)
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                     case (int)ForItemTag.Food:
-                        if (ii == ItemType.Food)
+                        if (itemType == ItemType.Food)
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                     case (int)ForItemTag.Stuff:
-                        if (ii == ItemType.Medicine)
+                        if (itemType == ItemType.Medicine)
                             showedItems.Add(new ItemIDAndNum(pair.Key, pair.Value));
                         break;
                 }
@@ -194,13 +194,13 @@ public class InventoryWindowInBattle : MonoBase
             return;
         }
         ItemIDAndNum iaan = showedItems[currentChosenIndex + itemsPerPage * currentPage];
-        string iii = iaan.id;
-        UseSupply(DataBaseAccess.AllItems[iii]);
-        gd.RemoveItem(iii, 1);
-        if (allOwnedItems.ContainsKey(iii))
+        string itemID = iaan.id;
+        UseSupply(DataBaseAccess.AllItems[itemID]);
+        gd.RemoveItem(itemID, 1);
+        if (allOwnedItems.ContainsKey(itemID))
         {
             Debug.Log(items.Count);
-            items[currentChosenIndex].SetItem(allOwnedItems[iii], false);
+            items[currentChosenIndex].SetItem(allOwnedItems[itemID], false);
         }
         else
         {
@@ -229,9 +229,9 @@ public class InventoryWindowInBattle : MonoBase
 
     private void UseSupply(ItemBase theItem)
     {
-        SupplyInfo tspi = (SupplyInfo)theItem;
-        gd.ChangeHealth(tspi.healthRecover);
-        gd.ChangeMaxHealth(tspi.maxHealthBonus);
+        SupplyInfo supply = (SupplyInfo)theItem;
+        gd.ChangeHealth(supply.healthRecover);
+        gd.ChangeMaxHealth(supply.maxHealthBonus);
         SendEvent("ChangeHealthBar", new HealthBarChangeArgs()
             {
                 isPlayer = true,
@@ -245,42 +245,42 @@ public class InventoryWindowInBattle : MonoBase
         
         //hungerRecover
         //maxhungerBonus
-        gd.ChangeHunger(tspi.hungerRecover);
-        gd.ChangeMaxHunger(tspi.maxhungerBonus);
+        gd.ChangeHunger(supply.hungerRecover);
+        gd.ChangeMaxHunger(supply.maxhungerBonus);
 
         //neiliRecovery
         //maxNeiliBonus
-        gd.ChangeNeili(tspi.neiliRecovery);
-        gd.ChangeMaxNeili(tspi.maxNeiliBonus);
+        gd.ChangeNeili(supply.neiliRecovery);
+        gd.ChangeMaxNeili(supply.maxNeiliBonus);
         SendEvent("UseNeliInBattle", 0);
 
         //tiliRecovery
         //maxTiliBonus
-        gd.ChangeTili(tspi.tiliRecovery);
-        gd.ChangeMaxTili(tspi.maxTiliBonus);
+        gd.ChangeTili(supply.tiliRecovery);
+        gd.ChangeMaxTili(supply.maxTiliBonus);
         SendEvent("UseTiliInBattle", 0);
         
         SendEvent("ChangeStrPointInBattle", -1);
 
-        if(tspi.statAndStack != null && tspi.statAndStack.Count > 0)
+        if(supply.statAndStack != null && supply.statAndStack.Count > 0)
         {
-            for(int i = 0; i < tspi.statAndStack.Count; i ++)
+            for(int i = 0; i < supply.statAndStack.Count; i ++)
             {
-                GameManager.Instance.GameData.GetStat((StatType)tspi.statAndStack[i].stat, tspi.statAndStack[i].stack);
+                GameManager.Instance.GameData.GetStat((StatType)supply.statAndStack[i].stat, supply.statAndStack[i].stack);
             }
         }
-        if(tspi.removeStat != null && tspi.removeStat.Count > 0)
+        if(supply.removeStat != null && supply.removeStat.Count > 0)
         {
-            for(int i = 0; i < tspi.removeStat.Count; i ++)
+            for(int i = 0; i < supply.removeStat.Count; i ++)
             {
-                GameManager.Instance.GameData.RemoveStat((StatType)tspi.removeStat[i]);
+                GameManager.Instance.GameData.RemoveStat((StatType)supply.removeStat[i]);
             }
         }
         
         Sound.Instance.PlayEffect("使用补给品");
-        if (DataBaseAccess.AllSupplySkill.TryGetValue(theItem.ID, out var ss))
+        if (DataBaseAccess.AllSupplySkill.TryGetValue(theItem.ID, out var supplySkill))
         {
-            ss.Excute(true);
+            supplySkill.Excute(true);
         }
     }
 
