@@ -2,12 +2,12 @@ public class Enemy_LiZheng : Enemy
 {
     public override void TakeDamage(int value)
     {
-        var left = UnityEngine.Mathf.Min(enemyInfo.health - currentHealth, 5);
-        if (left != 0)
+        var heal = UnityEngine.Mathf.Min(enemyInfo.health - currentHealth, 5);
+        if (heal != 0)
         {
-            ChangeHealth(left);
+            ChangeHealth(heal);
             EventManager.Instance.OnSendEvent("ShowDmgText",
-                new DmgTextArgs(UnityEngine.Color.green, left.ToString(), enemyControl.BloodPoint.position,
+                new DmgTextArgs(UnityEngine.Color.green, heal.ToString(), enemyControl.BloodPoint.position,
                     FacingDir.Null));
         }
 

@@ -92,14 +92,14 @@ public class NPCManager
 
     private void PutPlotNPCToLocation(int npcIndex, WindowType windowType)
     {
-        Dictionary<WindowType, List<int>> dic = Singleton<GameManager>.Instance.GameData.ShownPlotNPCs;
-        if (!dic.ContainsKey(windowType))
+        Dictionary<WindowType, List<int>> shownPlotNPCs = Singleton<GameManager>.Instance.GameData.ShownPlotNPCs;
+        if (!shownPlotNPCs.ContainsKey(windowType))
         {
-            dic.Add(windowType, new List<int>() { npcIndex });
+            shownPlotNPCs.Add(windowType, new List<int>() { npcIndex });
         }
         else
         {
-            List<int> indexes = dic[windowType];
+            List<int> indexes = shownPlotNPCs[windowType];
             indexes.Add(npcIndex);
         }
     }
@@ -112,7 +112,7 @@ public class NPCManager
     /// <param name="flowName"></param>
     public void RemoveNPCFromLocation(int index, WindowType windowType, FlowName flowName)
     {
-        Dictionary<WindowType, List<int>> dic = Singleton<GameManager>.Instance.GameData.ShownPlotNPCs;
+        Dictionary<WindowType, List<int>> shownPlotNPCs = Singleton<GameManager>.Instance.GameData.ShownPlotNPCs;
         #region 排错
         if (!npcDic.ContainsKey(index))
         {
@@ -120,17 +120,17 @@ public class NPCManager
             return;
         }
 
-        if (!dic.ContainsKey(windowType) || !dic[windowType].Contains(index))
+        if (!shownPlotNPCs.ContainsKey(windowType) || !shownPlotNPCs[windowType].Contains(index))
         {
             Debug.LogError("必然错误");
         }
         #endregion
 
-        dic[windowType].Remove(index);
+        shownPlotNPCs[windowType].Remove(index);
 
-        if (dic[windowType].Count <= 0)
+        if (shownPlotNPCs[windowType].Count <= 0)
         {
-            dic.Remove(windowType);
+            shownPlotNPCs.Remove(windowType);
         }
 
         npcDic[index].RemoveRelatedNode(flowName);
